@@ -1,0 +1,35 @@
+using UnityEngine;
+
+namespace Cores.Games.GameAutoPlays {
+    public class GameParticleSystem : GameAutoPlay {
+
+        private ParticleSystem particleSystem;
+
+        public void Awake() {
+            base.Awake();
+            particleSystem = GetComponent<ParticleSystem>();
+        }
+
+        /// <summary>
+        /// Steps the particles by hand with game delta each frame, so they follow game speed and a
+        /// zero delta holds them still.
+        /// </summary>
+        public void Update() {
+            particleSystem.Simulate(Time.Delta, true, false);
+        }
+
+        protected override void AbstractPlay() {
+            particleSystem.Play();
+        }
+
+        protected override void AbstractPause() {
+            particleSystem.Pause();
+        }
+
+        /// <summary>
+        /// Speed is left empty because Update already scales the simulation by Time.Delta.
+        /// </summary>
+        protected override void AbstractSpeed(float _speed) {
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace NativeSharings
+{
+    public class FacebookSharing
+    {
+    }
+}

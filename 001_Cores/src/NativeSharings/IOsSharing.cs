@@ -1,0 +1,12 @@
+using UnityEngine;
+
+namespace NativeSharings
+{
+    public class IOsSharing
+    {
+        public IOsSharing()
+        {
+
+        }
+    }
+}

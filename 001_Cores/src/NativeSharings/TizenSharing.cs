@@ -1,0 +1,13 @@
+using UnityEngine;
+
+namespace NativeSharings
+{
+    public class TizenSharing
+    {
+        public TizenSharing()
+        {
+
+        }
+
+    }
+}

@@ -1,0 +1,11 @@
+namespace Planets.Environments
+{
+    using UnityEngine;
+    
+    /// <summary>
+    /// Carries no behaviour.
+    /// </summary>
+    public class Decor : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,74 @@
+using System.Collections.Generic;
+using SmartUnity;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Uis.Components
+{
+    public class DropdownHideWhenOpen : MonoBehaviour
+    {
+        [SerializeField] private float fadeDuration = 0.25f;
+        [SerializeField] private float openAlpha = 0.1f;
+        [SerializeField] private List<CanvasGroup> canvasGroups = new List<CanvasGroup>();
+        
+        private Dropdown dropdown;
+        private int numberElementAtStart;
+        private bool dropdownOpen;
+        
+        public void Awake()
+        {
+            dropdown = GetComponent<Dropdown>();
+        }
+
+        public void Start()
+        {
+            // Baseline taken after setup. An open Dropdown adds its list as an extra child, so a
+            // higher count means open.
+            numberElementAtStart = dropdown.transform.childCount;
+        }
+
+        public void Update()
+        {
+            bool open = dropdown.transform.childCount > numberElementAtStart;
+            if( open != dropdownOpen )
+            {
+                // Stops running fades first, so an unfinished fade cannot keep pulling alpha the
+                // other way.
+                Coroutine.KillCoroutines();
+                dropdownOpen = open;
+                foreach( CanvasGroup canvasGroup in canvasGroups )
+                {
+                    // Null entries in the list are skipped.
+                    if( canvasGroup != null )
+                        Coroutine.RunCoroutine( Fade( dropdownOpen ? openAlpha : 1f, canvasGroup, 1f / fadeDuration ) );
+                }
+            }
+        }
+
+        /// <summary>
+        /// _speed is alpha per second. fadeDuration 0.25 gives 4, so 1 to 0.1 takes about 0.225 s.
+        /// </summary>
+        private IEnumerator<float> Fade( float _alphaEnd, CanvasGroup _canvasGroup, float _speed )
+        {
+            if( _canvasGroup.alpha != _alphaEnd )
+            {
+                int direction = 1;
+                if( _canvasGroup.alpha > _alphaEnd )
+                    direction = -1;
+
+                while( _canvasGroup.alpha != _alphaEnd )
+                {
+                    float s = _canvasGroup.alpha + Time.deltaTime * _speed * direction;
+
+                    // Clamp to the target so the exact != test ends the loop instead of
+                    // overshooting forever.
+                    if( direction == 1 && s > _alphaEnd || direction == -1 && s < _alphaEnd )
+                        s = _alphaEnd;
+
+                    _canvasGroup.alpha = s;
+                    yield return Coroutine.WaitForOneFrame;
+                }
+            }
+        }
+    }
+}

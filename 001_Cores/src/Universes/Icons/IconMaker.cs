@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Universes.Icons
+{
+    /// <summary>
+    /// Carries no behaviour.
+    /// </summary>
+    public class IconMaker : MonoBehaviour
+    {
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace Universes
+{
+    [System.Serializable]
+    public class UniverseListEditor
+    {
+        [SerializeField] public Data data;
+        [SerializeField] public bool enabled;
+    }
+}
