@@ -1,6 +1,5 @@
 namespace Ambiants
 {
-    using Controllers.Datas;
     using Cores;
     using Cores.Saves;
     using System.Collections.Generic;

@@ -1,11 +1,13 @@
 using Cores.Saves;
-using Cores.Settings.Device;
+using static Cores.Settings.Device;
 using Menus;
 using SmartUnity;
 using SmartUnity.MenuManagers;
 using SmartUnity.Tasks;
 using UnityEngine;
 using Universes;
+using Data = Universes.Data;
+using Universe = Universes.Universe;
 
 namespace Cores
 {
@@ -53,6 +55,7 @@ namespace Cores
 
             game = Game.Instance;
             Purchases.Manager.CreateInstance();
+            Controllers.ControllerList.SwitchToController();
         }
         /// <summary>
         /// Refreshes the lists and then takes the instance again, since the refresh may replace it.

@@ -1,13 +1,11 @@
 using Cores;
 using Cores.Analytics;
 using Cores.Mopubs;
-using Cores.Userdatas;
 using Facebook.Unity;
 using Firebase.Analytics;
 using Menus.Leaderboards;
 using Players;
 using Sirenix.OdinInspector;
-using SmartHelpers;
 using SmartLanguages;
 using SmartUnity;
 using SmartUnity.MenuManagers;
@@ -108,7 +106,7 @@ namespace Menus
         {
             // Power state is only checked after displayPowerAfter seconds of play, so the charged
             // state is not shown at the very start of a run.
-            if (hasPower && SmartUnity.Time.Current - player.StartPlayAt > displayPowerAfter)
+            if (hasPower && Cores.Games.Time.Current - player.StartPlayAt > displayPowerAfter)
             {
                 // powerAvailable tracks the last state shown, so PowerCharged and PowerUsed run
                 // once per change and not every frame.
@@ -134,7 +132,7 @@ namespace Menus
             }
 
             // Follows the score's power anchor every frame, even when the player has no power.
-            powerTransform.position = global::Score.PowerPosition;
+            powerTransform.position = Menus.Score.PowerPosition;
         }
 
         /// <summary>

@@ -46,7 +46,7 @@ namespace Menus
                         // Unlocks are computed from the balance before the 100 coins are added, so
                         // the range covers exactly this reward. A positive result is the unlocked
                         // universe index.
-                        int _newUnlockWithDiamond = DEPRECATEDSingleton<Game>.Instance.UnlockWithCoin(Cores.Saves.Manager.SaveUser.Coin, Cores.Saves.Manager.SaveUser.Coin + 100);
+                        int _newUnlockWithDiamond = DEPRECATEDSingleton<Cores.Game>.Instance.UnlockWithCoin(Cores.Saves.Manager.SaveUser.Coin, Cores.Saves.Manager.SaveUser.Coin + 100);
 
                         TaskQueue _display = new TaskQueue();
                         _display.AddWait(0.1f);

@@ -55,11 +55,11 @@ namespace Menus
             {
                 if (tapToDiscover)
                 {
-                    DEPRECATEDSingleton<Game>.Instance.ResetGameGoHome(_callback);
+                    DEPRECATEDSingleton<Cores.Game>.Instance.ResetGameGoHome(_callback);
                 }
                 else
                 {
-                    DEPRECATEDSingleton<Game>.Instance.ResetGameReplay(_callback);
+                    DEPRECATEDSingleton<Cores.Game>.Instance.ResetGameReplay(_callback);
                 }
             }, clickDelay: 0.2f);
         }
@@ -68,7 +68,7 @@ namespace Menus
         {
             EventSystemManager.Click(delegate (System.Action _callback)
             {
-                DEPRECATEDSingleton<Game>.Instance.ResetGameGoHome(_callback);
+                DEPRECATEDSingleton<Cores.Game>.Instance.ResetGameGoHome(_callback);
             }, clickDelay: 0.2f);
         }
         /// <summary> <see cref="Menu{T}"/> <see cref="Death"/> <see cref="ButtonLeaderboard"/> shows the leaderboard of the current universe, signing in and reporting the score first if needed. </summary>
@@ -90,7 +90,7 @@ namespace Menus
                         {
                             if (_success)
                             {
-                                Cores.Socials.Manager.ReportScore(DEPRECATEDSingleton<Core>.Instance.CurrentUniverse.UniversData.Leaderboard, DEPRECATEDSingleton<Game>.Instance.Score);
+                                Cores.Socials.Manager.ReportScore(DEPRECATEDSingleton<Core>.Instance.CurrentUniverse.UniversData.Leaderboard, DEPRECATEDSingleton<Cores.Game>.Instance.Score);
                                 Cores.Socials.Manager.ShowLeaderboard(DEPRECATEDSingleton<Core>.Instance.CurrentUniverse.UniversData.Leaderboard);
                             }
                         });

@@ -7,11 +7,9 @@ using UnityEngine.UI;
 using SmartLanguages;
 using SmartUnity;
 using SmartUnity.Tasks;
-using SmartUnity.Threads;
 using Sirenix.OdinInspector;
 using Ambiants;
-using Gameplays;
-using Universes.Data;
+using static Universes.Data;
 using Controllers;
 
 namespace Menus

@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Cores.Analytics;
-using Cores.Saves.Manager;
+using static Cores.Saves.Manager;
 using Menus.Switchs;
 using UnityEngine.UI;
 using Controllers;
@@ -259,7 +259,7 @@ namespace Menus
             if (!_unlockUpdate)
             {
                 // Play container is displayed
-                if (_universeData.Unlocked || _universeData.UnlockType == Universes.Data.UnlockTypes.Nothink)
+                if (_universeData.Unlocked || _universeData.UnlockType == Universes.Data.UnlockTypes.Unlocked)
                 {
                     // Mode 0 is play, 1 is buy with coins, 2 is unlock by another world's
                     // highscore; the trigger makes the animator re-enter the mode it is given.
@@ -362,7 +362,7 @@ namespace Menus
                         {
                             // Runs only once the universe load from part one has reached its
                             // condition.
-                            DEPRECATEDSingleton<Game>.Instance.IdleGame();
+                            DEPRECATEDSingleton<Cores.Game>.Instance.IdleGame();
 
                             // On end unload
                             Unloader.AtEnd(_task.Condition()).Start();

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Controllers;
-using Cores.Saves.Manager;
+using static Cores.Saves.Manager;
 using Players;
 using SmartUnity;
 using SmartUnity.MenuManagers;
@@ -113,7 +113,7 @@ namespace Menus
                 tutoShown = false;
 
                 // Save the time when tuto is finished
-                tutoPassedAt = SmartUnity.Time.Current;
+                tutoPassedAt = Cores.Games.Time.Current;
             }
         }
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using Cores.Analytics;
-using Cores.Saves.Manager;
+using static Cores.Saves.Manager;
 using SmartUnity;
 using SmartUnity.MenuManagers;
 using TMPro;

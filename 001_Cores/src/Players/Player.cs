@@ -5,7 +5,7 @@ using Universes;
 using Cores.Datas;
 using Cores.Games;
 using Sirenix.OdinInspector;
-using Utils.Behaviours.Comment;
+using static Utils.Behaviours.Comment;
 using Cores;
 using Cores.Saves;
 using Foods;
@@ -15,6 +15,8 @@ using Confettis;
 using Ambiants;
 using Menus;
 using Time = Cores.Games.Time;
+using Universe = Universes.Universe;
+using Data = Cores.Datas.Data;
 
 namespace Players
 {
@@ -286,7 +288,7 @@ namespace Players
                     if (controlHold > game.ControlHoldMinToStartPlay)
                     {
                         startPlay = true;
-                        startPlayAt = SmartUnity.Time.Current;
+                        startPlayAt = Cores.Games.Time.Current;
                     }
                 }
 
@@ -352,7 +354,7 @@ namespace Players
                         {
                             Menus.Game.Comment(CommentTypes.Highscore, food.transform.position, core.CurrentUniverse.UniversData.UiColorElementary);
                             Confetti.Play();
-                            game.PlayHighscoreShake();
+                            game.PlayHighscoreShake(0f);
                         }
                         else if (levelUp)
                         {

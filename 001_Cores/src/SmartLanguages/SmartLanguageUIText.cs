@@ -1,5 +1,5 @@
 using Cores.Saves;
-using Cores.Saves.Manager;
+using static Cores.Saves.Manager;
 using Sirenix.OdinInspector;
 using UnityEngine;
 using UnityEngine.UI;

@@ -25,7 +25,7 @@ namespace Universes
         /// In sphere-capture mode the capture scene replaces the normal one, but only when a
         /// capture name is set; an empty name falls back to sceneName.
         /// </summary>
-        public string SceneName { get { return (Settings.DevCapture.SphereCapture && sceneCaptureName != "" ? sceneCaptureName : sceneName); } }
+        public string SceneName { get { return (Cores.Settings.DevCapture.SphereCapture && sceneCaptureName != "" ? sceneCaptureName : sceneName); } }
 
         public enum UnlockTypes { Unlocked, Coin, Highscore }
         [SerializeField, FoldoutGroup("Unlock")] UnlockTypes unlockType = UnlockTypes.Coin;
@@ -199,7 +199,7 @@ namespace Universes
             else if (_forceUniverse != Force.Default)
                 unlocked = _forceUniverse == Force.Unlock;
             else
-                unlocked = Saves.Manager.SaveUniverse.GetUniverseSave(number).Unlocked;
+                unlocked = Cores.Saves.Manager.SaveUniverse.GetUniverseSave(number).Unlocked;
         }
 
         public void Load(System.Action _callback)
@@ -236,8 +236,8 @@ namespace Universes
         public void Unlock()
         {
             this.unlocked = true;
-            Saves.Manager.SaveUniverse.GetUniverseSave(number).SetUnlocked(true);
-            Saves.Manager.SaveUniverse.Save();
+            Cores.Saves.Manager.SaveUniverse.GetUniverseSave(number).SetUnlocked(true);
+            Cores.Saves.Manager.SaveUniverse.Save();
             Core.Instance.UniverseList.UpdateLists();
             Cores.Socials.Manager.SaveToCloud();
         }
@@ -252,7 +252,7 @@ namespace Universes
             {
                 bool unlock = true;
                 foreach (Data universe in highscoreWorldToUnlock)
-                    if (Saves.Manager.SaveUniverse.GetUniverseSave(universe.number).BestScore < highscoreToUnlock)
+                    if (Cores.Saves.Manager.SaveUniverse.GetUniverseSave(universe.number).BestScore < highscoreToUnlock)
                     {
                         unlock = false;
                         break;

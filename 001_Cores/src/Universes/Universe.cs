@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Sirenix.OdinInspector;
-using Universes.Players;
-using Universes.Foods;
 using SmartUnity;
 
 namespace Universes

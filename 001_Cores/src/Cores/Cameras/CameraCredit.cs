@@ -2,7 +2,6 @@ using UnityEngine;
 using SmartUnity;
 using Sirenix.OdinInspector;
 using Cinemachine;
-using Cores.Universes;
 
 namespace Cores.Cameras {
     public class CameraCredit : ManagedCamera {

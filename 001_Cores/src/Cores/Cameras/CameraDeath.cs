@@ -2,8 +2,7 @@ using UnityEngine;
 using SmartUnity;
 using Sirenix.OdinInspector;
 using Cinemachine;
-using Cores.Players;
-using Cores.Universes;
+using Players;
 
 namespace Cores.Cameras {
     public class CameraDeath : ManagedCamera {
@@ -35,7 +34,7 @@ namespace Cores.Cameras {
             }
             // Orbits at rotationSpeed degrees per second of game time. The angle grows without
             // limit, which AngleAxis allows.
-            angle += (direction) * rotationSpeed * SmartUnity.Time.Delta;
+            angle += (direction) * rotationSpeed * Cores.Games.Time.Delta;
             tPosition = Manager.Player.transform.position 
                 + Quaternion.AngleAxis(angle, Manager.Player.transform.up) * Manager.Player.transform.TransformVector(offsetPosition);
             tDirection = (Manager.Player.transform.position + Manager.Player.transform.TransformVector(offsetLookAt) - tPosition);

@@ -153,7 +153,7 @@ namespace Cores.Cameras
             _forward = Vector3.ProjectOnPlane(_forward, Manager.Player.transform.up).normalized;
 
             // SMOOTH FORWARD DIRECTION
-            forward = Vector3.SmoothDamp(forward, _forward, ref velocity, cameraSmoothTime, Mathf.Infinity, SmartUnity.Time.Delta);
+            forward = Vector3.SmoothDamp(forward, _forward, ref velocity, cameraSmoothTime, Mathf.Infinity, Cores.Games.Time.Delta);
 
             // OFFEST 
             playerOffsetCurrent = Mathf.SmoothDamp(playerOffsetCurrent, playerOffsetTarget, ref playerOffsetVelocity, playerOffsetTime);

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using SmartUnity;
 using UnityEngine;
 using UnityEngine.UI;
+using Coroutine = SmartUnity.Coroutine;
 
 namespace Uis.Components
 {

@@ -3,13 +3,13 @@ using Cores;
 using Cores.Cameras;
 using Cores.Games;
 using Cores.Saves;
-using Phases;
 using Planets.Props;
 using SmartCameraShakes;
 using SmartUnity;
 using Universes;
 using UnityEngine;
 using Time = Cores.Games.Time;
+using Universe = Universes.Universe;
 
 namespace Players.Powers.Others
 {
