@@ -12,11 +12,25 @@ using SmartUnity.MenuManagers;
 using Universes;
 using Object = UnityEngine.Object;
 
-static class Program
+public static class Program
 {
     static readonly Assembly game = typeof(Cores.Core).Assembly;
 
     static void Main()
+    {
+        Boot();
+        string line;
+        while ((line = Console.ReadLine()) != null && Run(line.Split(' ', StringSplitOptions.RemoveEmptyEntries)))
+        {
+        }
+        PlayerPrefs.Save();
+        Engine.Reset();
+    }
+
+    /// <summary>
+    /// Unity's start: the BeforeSceneLoad hooks, the splash scene with the Loading menu, the AfterSceneLoad hooks.
+    /// </summary>
+    public static void Boot()
     {
         string root = Environment.GetEnvironmentVariable("GAME_ROOT") ?? AppContext.BaseDirectory;
         while (!Directory.Exists(Path.Combine(root, "001_Cores")))
@@ -29,13 +43,6 @@ static class Program
         while (!splash.isDone)
             Engine.Frame();
         Engine.RunInitializeHooks(RuntimeInitializeLoadType.AfterSceneLoad, game);
-
-        string line;
-        while ((line = Console.ReadLine()) != null && Run(line.Split(' ', StringSplitOptions.RemoveEmptyEntries)))
-        {
-        }
-        PlayerPrefs.Save();
-        Engine.Reset();
     }
 
     /// <summary>
@@ -43,7 +50,7 @@ static class Program
     /// bound to its Data with the Player and the foods. The objects wake once the scene is loaded, after the
     /// placeholders for unset art are in.
     /// </summary>
-    static void Fill(string _scene)
+    public static void Fill(string _scene)
     {
         Console.WriteLine("scene " + _scene);
         SmartUnity.MenuManagers.Data menu = MenuList.List.Find(_data => _data.Scene == _scene);
@@ -66,7 +73,7 @@ static class Program
         Engine.FillPlaceholders(root);
     }
 
-    static bool Run(string[] _words)
+    public static bool Run(string[] _words)
     {
         if (_words.Length == 0)
             return true;
@@ -102,20 +109,27 @@ static class Program
     }
 
     /// <summary>
-    /// Calls a public handler of a loaded menu as its button would: "press Switch Play" or "press Settings SetSound true".
+    /// Calls a public handler of a loaded menu as its button would: "press Switch ButtonSelect" or "press Switch SelectItem 2".
     /// </summary>
     static void Press(string[] _words)
     {
         System.Type type = game.GetType("Menus." + _words[1]) ?? game.GetType(_words[1]);
-        object menu = type == null ? null : typeof(Engine).GetMethod("Find").MakeGenericMethod(type).Invoke(null, null);
-        MethodInfo method = type?.GetMethod(_words[2], BindingFlags.Public | BindingFlags.Instance);
-        if (menu == null || method == null)
+        MethodInfo method = type?.GetMethod(_words[2], BindingFlags.Public | BindingFlags.Instance | BindingFlags.Static);
+        object menu = method == null || method.IsStatic ? null : typeof(Engine).GetMethod("Find").MakeGenericMethod(type).Invoke(null, null);
+        if (method == null || !method.IsStatic && menu == null || method.GetParameters().Length != _words.Length - 3)
         {
             Console.WriteLine("no " + string.Join(" ", _words.Skip(1)));
             return;
         }
-        method.Invoke(menu, method.GetParameters().Select((_parameter, _index) =>
-            Convert.ChangeType(_words[3 + _index], _parameter.ParameterType, CultureInfo.InvariantCulture)).ToArray());
+        try
+        {
+            method.Invoke(menu, method.GetParameters().Select((_parameter, _index) =>
+                Convert.ChangeType(_words[3 + _index], _parameter.ParameterType, CultureInfo.InvariantCulture)).ToArray());
+        }
+        catch (TargetInvocationException exception)
+        {
+            Console.WriteLine(exception.InnerException);
+        }
     }
 
     static float Number(string _value) => float.Parse(_value, CultureInfo.InvariantCulture);

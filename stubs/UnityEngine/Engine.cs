@@ -164,19 +164,29 @@ namespace UnityStandIn
 
         public static void SetPause(bool _pause) => Broadcast("OnApplicationPause", _pause);
 
-        // Unset serialized references of the project's components get a blank object of the stand-in type (art
-        // that is not there): a child object for a GameObject or a component, a new asset otherwise. References
-        // to the project's own types stay null.
+        // Every unset serialized reference of the project's components under _root gets a blank object of its type
+        // (art that is not there): a new child object for a GameObject or a component, a new asset otherwise. The
+        // placeholders are filled in turn, sharing one placeholder per type so that it ends. A singleton type (one
+        // keeping a static instance of itself) gets its live instance instead, or stays null; abstract types stay null.
         public static void FillPlaceholders(GameObject _root)
         {
-            foreach (Component c in _root.GetComponentsInChildren<Component>(true).Where(c => !Serial.IsStub(c.GetType())))
+            HashSet<Component> done = new HashSet<Component>(ReferenceEqualityComparer.Instance);
+            Dictionary<Type, UnityEngine.Object> made = null;
+            for (Component[] next; (next = _root.GetComponentsInChildren<Component>(true).Where(c => !Serial.IsStub(c.GetType()) && done.Add(c)).ToArray()).Length > 0; made ??= new Dictionary<Type, UnityEngine.Object>())
             {
-                foreach (FieldInfo f in Serial.Fields(c.GetType()))
+                foreach (Component c in next)
                 {
-                    Type t = f.FieldType;
-                    if (typeof(UnityEngine.Object).IsAssignableFrom(t) && Serial.IsStub(t) && !t.IsAbstract && !(UnityEngine.Object)f.GetValue(c))
+                    foreach (FieldInfo f in Serial.Fields(c.GetType()).Where(f => typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract && !(UnityEngine.Object)f.GetValue(c)))
                     {
-                        f.SetValue(c, Placeholder(t, c.transform, f.Name));
+                        if (made == null || !made.TryGetValue(f.FieldType, out UnityEngine.Object o))
+                        {
+                            o = Placeholder(f.FieldType, c.transform, f.Name);
+                            if (made != null)
+                            {
+                                made[f.FieldType] = o;
+                            }
+                        }
+                        f.SetValue(c, o);
                     }
                 }
             }
@@ -184,6 +194,13 @@ namespace UnityStandIn
 
         private static UnityEngine.Object Placeholder(Type _type, Transform _parent, string _name)
         {
+            for (Type t = _type; t != null; t = t.BaseType)
+            {
+                if (t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Any(f => f.FieldType.IsAssignableFrom(_type) && f.FieldType != typeof(object)))
+                {
+                    return objects.FirstOrDefault(o => _type.IsInstanceOfType(o) && o && InScene(o));
+                }
+            }
             if (_type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(_type))
             {
                 UnityEngine.Object o = (UnityEngine.Object)New(_type);
@@ -302,8 +319,8 @@ namespace UnityStandIn
                     Kill(child.gameObject);
                 }
                 g.transform.parent?.children.Remove(g.transform);
-                g.transform.destroyed = true;
                 objects.Remove(g.transform);
+                g.transform.destroyed = true;
             }
             else if (_object is MonoBehaviour b)
             {
@@ -326,8 +343,8 @@ namespace UnityStandIn
             {
                 component.gameObject.components.Remove(component);
             }
-            _object.destroyed = true;
             objects.Remove(_object);
+            _object.destroyed = true;
         }
 
         // A copy of a ScriptableObject or other asset, or of the whole object of a GameObject or component, with the

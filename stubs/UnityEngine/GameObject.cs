@@ -72,8 +72,8 @@ namespace UnityEngine
             if (c is RectTransform r && !(transform is RectTransform))
             {
                 r.CopyFrom(transform);
-                components[0].destroyed = true;
                 Engine.objects.Remove(components[0]);
+                components[0].destroyed = true;
                 components[0] = r;
                 return r;
             }

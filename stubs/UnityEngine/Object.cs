@@ -1,7 +1,6 @@
 // Stand-in for UnityEngine's object model root: UnityEngine.Object (destroyed objects equal null, Instantiate
 // cloning a hierarchy or copying a ScriptableObject, Destroy at the end of the frame, DontDestroyOnLoad,
 // FindObjectsOfType) and ScriptableObject.
-using System.Collections.Generic;
 using System.Linq;
 using UnityStandIn;
 
