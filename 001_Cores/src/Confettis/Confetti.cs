@@ -1,47 +1,9 @@
-using System.Collections.Generic;
-using UnityEngine;
-
 namespace Confettis
 {
     /// <summary>
-    /// The confetti burst of a new highscore, placed in the scene and tinted with the current
-    /// universe's colours. The static calls do nothing while no Confetti exists.
+    /// The confetti burst of a new highscore.
     /// </summary>
-    public class Confetti : MonoBehaviour
+    public class Confetti : ColoredParticles<Confetti>
     {
-        private static Confetti instance;
-        private static Color colorPrimary = Color.white;
-        private static Color colorSecondary = Color.white;
-
-        [SerializeField] private List<ParticleSystem> particleSystems = new List<ParticleSystem>();
-
-        public void Awake()
-        {
-            instance = this;
-        }
-
-        public static void SetColors(Color _primary, Color _secondary)
-        {
-            colorPrimary = _primary;
-            colorSecondary = _secondary;
-        }
-
-        /// <summary>
-        /// Each piece takes a random colour between the primary and the secondary one.
-        /// </summary>
-        public static void Play()
-        {
-            if (!instance)
-            {
-                return;
-            }
-
-            foreach (ParticleSystem particleSystem in instance.particleSystems)
-            {
-                ParticleSystem.MainModule main = particleSystem.main;
-                main.startColor = new ParticleSystem.MinMaxGradient(colorPrimary, colorSecondary);
-                particleSystem.Play();
-            }
-        }
     }
 }

@@ -1,47 +1,11 @@
-using System.Collections.Generic;
-using UnityEngine;
+using Confettis;
 
 namespace LevelUpDashs
 {
     /// <summary>
-    /// The particle dash of a level up, placed in the scene and tinted with the current
-    /// universe's colours. The static calls do nothing while no LevelUpParticle exists.
+    /// The particle dash of a level up.
     /// </summary>
-    public class LevelUpParticle : MonoBehaviour
+    public class LevelUpParticle : ColoredParticles<LevelUpParticle>
     {
-        private static LevelUpParticle instance;
-        private static Color colorPrimary = Color.white;
-        private static Color colorSecondary = Color.white;
-
-        [SerializeField] private List<ParticleSystem> particleSystems = new List<ParticleSystem>();
-
-        public void Awake()
-        {
-            instance = this;
-        }
-
-        public static void SetColors(Color _primary, Color _secondary)
-        {
-            colorPrimary = _primary;
-            colorSecondary = _secondary;
-        }
-
-        /// <summary>
-        /// Each particle takes a random colour between the primary and the secondary one.
-        /// </summary>
-        public static void Play()
-        {
-            if (!instance)
-            {
-                return;
-            }
-
-            foreach (ParticleSystem particleSystem in instance.particleSystems)
-            {
-                ParticleSystem.MainModule main = particleSystem.main;
-                main.startColor = new ParticleSystem.MinMaxGradient(colorPrimary, colorSecondary);
-                particleSystem.Play();
-            }
-        }
     }
 }
