@@ -1,7 +1,9 @@
 // Test base: each test starts the Unity stand-in afresh with its own save folder, and boots the game as the start
 // does (Program.Boot, its scene filling and its commands).
 using System;
+using System.Collections;
 using System.IO;
+using System.Reflection;
 using UnityStandIn;
 using Xunit;
 
@@ -15,6 +17,20 @@ public abstract class GameTest : IDisposable
     {
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", saves);
         Engine.Reset();
+        // The game keeps static lists and a static click lock: a test that ended mid-load or mid-click must not
+        // leave them to the next one.
+        foreach (Type type in typeof(Cores.Core).Assembly.GetTypes())
+        {
+            foreach (FieldInfo field in type.IsGenericTypeDefinition ? new FieldInfo[0] : type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (!field.IsLiteral && field.GetValue(null) is IList list && !(list is Array))
+                {
+                    list.Clear();
+                }
+            }
+        }
+        typeof(SmartUnity.EventSystemManager).GetField("clickRunning", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
+        SmartUnity.EventSystemManager.EnableClick();
     }
 
     protected static void Boot() => Program.Boot();

@@ -1,9 +1,10 @@
 // Stand-in for Unity's UI: UnityEngine.UI (uGUI components), UnityEngine.Events (UnityEvent with real
 // listeners), UnityEngine.EventSystems (UIBehaviour, drag handlers), and Canvas, CanvasGroup and RectOffset.
-// Nothing is drawn or laid out; each component keeps what is set, and setting a Toggle's isOn, a Dropdown's
-// value or a ScrollRect's position raises onValueChanged as in Unity.
+// Nothing is drawn, and only a HorizontalLayoutGroup lays out; each component keeps what is set, and setting a
+// Toggle's isOn, a Dropdown's value or a ScrollRect's position raises onValueChanged as in Unity.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -247,8 +248,23 @@ namespace UnityEngine.UI
         public float spacing { get; set; }
     }
 
+    // Lays its active children out from its left edge at the end of each frame, as Unity's layout rebuild does,
+    // and takes their total width, as a content size fitter beside it would.
     public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup
     {
+        private void LateUpdate()
+        {
+            RectTransform content = (RectTransform)transform;
+            List<RectTransform> items = content.children.OfType<RectTransform>().Where(c => c.gameObject.activeSelf).ToList();
+            float width = padding.left + padding.right + items.Sum(c => c.sizeDelta.x) + spacing * Math.Max(0, items.Count - 1);
+            content.sizeDelta = new Vector2(width, content.sizeDelta.y);
+            float x = padding.left - content.pivot.x * width;
+            foreach (RectTransform child in items)
+            {
+                child.localPosition = new Vector3(x + child.sizeDelta.x * child.pivot.x, child.localPosition.y, child.localPosition.z);
+                x += child.sizeDelta.x + spacing;
+            }
+        }
     }
 
     public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup

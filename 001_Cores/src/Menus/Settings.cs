@@ -342,12 +342,12 @@ namespace Menus
             {
                 TaskQueue _taskQueue = new TaskQueue();
 
-                if (Cores.Saves.Clouds.Manager.Instance.Authenticated() == false)
+                if (Cores.Socials.Manager.IsSignedIn == false)
                 {
-                    Cores.Saves.Clouds.Manager.Instance.Login(
+                    Cores.Socials.Manager.SignIn(false, true,
                         _success =>
                         {
-                            if (Cores.Saves.Clouds.Manager.Instance.Authenticated())
+                            if (Cores.Socials.Manager.IsSignedIn)
                             {
                                 animator.SetTrigger("PlayGamesLogin");
                                 animator.SetBool("Achievements", true);
@@ -356,7 +356,7 @@ namespace Menus
                             {
                                 animator.SetTrigger("PlayGamesLoginError");
                             }
-                        }, true, false);
+                        });
                 }
                 else
                 {

@@ -385,11 +385,11 @@ namespace Menus
                     {
                         if (scrollView.ItemSelected)
                         {
-                            // Unlock world
-                            scrollView.ItemSelected.Data.Unlock();
-
                             // Spend the coins
                             SaveUser.IncrementCoin(-scrollView.ItemSelected.Data.CoinToUnlock);
+
+                            // Unlock world
+                            scrollView.ItemSelected.Data.Unlock();
 
                             // Analytics
                             Cores.Analytics.Manager.EventWorldUnlocked(scrollView.ItemSelected.Data.name, scrollView.ItemSelected.Data.CoinToUnlock);

@@ -69,20 +69,6 @@ namespace SmartUnity
             return RunCoroutine(WaitAndRunCoroutine(_delay, _action));
         }
 
-        public static void KillCoroutines()
-        {
-            if (!runner)
-            {
-                return;
-            }
-
-            foreach (Routine routine in runner.Routines)
-            {
-                routine.Killed = true;
-            }
-            runner.Routines.Clear();
-        }
-
         public static void KillCoroutines(params CoroutineHandle[] _handles)
         {
             foreach (CoroutineHandle handle in _handles)

@@ -100,6 +100,7 @@ namespace Cores.Games {
                 case Game.States.OnResume:
                 case Game.States.OnPause:
                 case Game.States.Pause:
+                case Game.States.AutoPause:
                     //Time Play
                     delta = 0;
                     deltaReal = 0;

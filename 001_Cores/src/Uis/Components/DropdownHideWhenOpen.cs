@@ -15,6 +15,7 @@ namespace Uis.Components
         private Dropdown dropdown;
         private int numberElementAtStart;
         private bool dropdownOpen;
+        private readonly List<CoroutineHandle> fades = new List<CoroutineHandle>();
         
         public void Awake()
         {
@@ -35,13 +36,14 @@ namespace Uis.Components
             {
                 // Stops running fades first, so an unfinished fade cannot keep pulling alpha the
                 // other way.
-                Coroutine.KillCoroutines();
+                Coroutine.KillCoroutines(fades.ToArray());
+                fades.Clear();
                 dropdownOpen = open;
                 foreach( CanvasGroup canvasGroup in canvasGroups )
                 {
                     // Null entries in the list are skipped.
                     if( canvasGroup != null )
-                        Coroutine.RunCoroutine( Fade( dropdownOpen ? openAlpha : 1f, canvasGroup, 1f / fadeDuration ) );
+                        fades.Add( Coroutine.RunCoroutine( Fade( dropdownOpen ? openAlpha : 1f, canvasGroup, 1f / fadeDuration ) ) );
                 }
             }
         }
