@@ -1,7 +1,8 @@
 // Stand-in for the MoPub ads SDK (namespaces MoPubBase and MoPubInternal.ThirdParty.MiniJSON, global MoPubAndroid
 // and MoPubManager): ads load and show and raise the SDK's events on a later frame, like the native SDK; a shown
 // rewarded video stays open until the host or a test closes it with MoPubManager.StandInCloseRewardedVideo, and
-// only a watched one reports its reward. The consent answer comes from MoPubManager.StandInAnswerConsent.
+// only a watched one reports its reward. The consent answer comes from MoPubManager.StandInAnswerConsent; banner
+// requests find no ad while MoPubManager.StandInBannerNoFill counts down.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -83,7 +84,10 @@ public static class MoPubAndroid
 
     public static void CreateBanner(string _adUnitId, AdPosition _position)
     {
-        MoPubManager.Raise("OnAdLoadedEvent", _adUnitId, 50f);
+        if (MoPubManager.StandInBannerNoFill-- > 0)
+            MoPubManager.Raise("OnAdFailedEvent", _adUnitId, "No fill");
+        else
+            MoPubManager.Raise("OnAdLoadedEvent", _adUnitId, 50f);
     }
 
     public static void ShowBanner(string _adUnitId, bool _shouldShow)
@@ -132,6 +136,9 @@ public class MoPubManager : MonoBehaviour
     static readonly List<Action> pending = new List<Action>();
     internal static Consent.Status consent;
     internal static string rewardedShowing;
+
+    /// <summary>Host/test control: this many coming banner requests find no ad and fail.</summary>
+    public static int StandInBannerNoFill;
 
     public static event Action<string> OnSdkInitializedEvent;
     public static event Action OnConsentDialogLoadedEvent;

@@ -31,6 +31,29 @@ public abstract class GameTest : IDisposable
         }
         typeof(SmartUnity.EventSystemManager).GetField("clickRunning", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
         SmartUnity.EventSystemManager.EnableClick();
+        // A test is a new launch: the ads and sign-in managers' state starts afresh, and so does the SDK stand-ins'
+        // (signed out, nothing recorded).
+        foreach (Type type in new[] { typeof(Cores.Mopubs.Manager), typeof(Cores.Socials.Manager) })
+        {
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+            {
+                if (!field.IsInitOnly)
+                {
+                    field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+                }
+            }
+        }
+        lock (Firebase.Analytics.FirebaseAnalytics.Events)
+        {
+            Firebase.Analytics.FirebaseAnalytics.Events.Clear();
+        }
+        GameAnalyticsSDK.GameAnalytics.Calls.Clear();
+        Facebook.Unity.FB.Calls.Clear();
+        Tenjin.Calls.Clear();
+        CloudOnce.Cloud.Leaderboards.Scores.Clear();
+        GooglePlayGames.PlayGamesPlatform.AchievementSteps.Clear();
+        CloudOnce.Cloud.StandInSignedIn = false;
+        CloudOnce.Cloud.SignIn(false, null);
     }
 
     protected static void Boot() => Program.Boot();

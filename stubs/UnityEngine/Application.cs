@@ -11,7 +11,8 @@ namespace UnityEngine
 
         public static string version => "1.0";
 
-        public static SystemLanguage systemLanguage => SystemLanguage.English;
+        // The device's language; a test may set another.
+        public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
 
         public static int targetFrameRate { get; set; } = -1;
 

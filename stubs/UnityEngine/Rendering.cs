@@ -113,6 +113,8 @@ namespace UnityEngine
 
         public void SetColor(string name, Color value) => properties[name] = value;
 
+        public Color GetColor(string name) => (Color)properties[name];
+
         public void SetFloat(string name, float value) => properties[name] = value;
 
         public void SetInt(string name, int value) => properties[name] = value;

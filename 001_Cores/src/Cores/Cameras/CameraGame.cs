@@ -180,8 +180,9 @@ namespace Cores.Cameras
         {
             cinemachineVirtualCamera.Priority = 1;
             // Resets the smoothed direction to the latest path direction; bPoints is only filled
-            // by LateUpdate, so this needs at least one earlier LateUpdate.
-            forward = bPoints[0] - bPoints[1];
+            // by LateUpdate once a world is played, so it is still null before the first round.
+            if (bPoints != null)
+                forward = bPoints[0] - bPoints[1];
             velocity = Vector3.zero;
             playerOffsetTarget = playerOffset;
         }

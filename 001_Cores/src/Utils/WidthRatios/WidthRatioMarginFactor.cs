@@ -13,8 +13,8 @@ namespace Utils.WidthRatios
         protected override void RatioChanged(float _factor)
         {
             // With the default min and max both 1.25, width has no effect and the result is 1.25
-            // plus the device extra plus DevCapture.ExtraMargin.
-            cameraGame.MarginFactor = Mathf.Lerp(marginMin, marginMax, _factor) + (Device.Phone ? marginExtraPhone : marginExtraTablet) + DevCapture.ExtraMargin;
+            // plus the device extra; DevCapture.SetExtraMargin adds its margin on top.
+            cameraGame.MarginFactor = Mathf.Lerp(marginMin, marginMax, _factor) + (Device.Phone ? marginExtraPhone : marginExtraTablet);
         }
 
         #endregion
