@@ -32,7 +32,13 @@ public class AfterDeathTests : GameTest
         worlds.Save();
         Boot();
         Run("seconds 6", "press Switch ButtonSelect");
-        while (Game.State != Cores.Game.States.Run)
+        while (!Game.OnStateOnStart)
+        {
+            Engine.Frame();
+        }
+        // Only the foods a test lays are eaten.
+        Foods.Manager.PauseCreation();
+        while (!Game.OnStateRun)
         {
             Engine.Frame();
         }
@@ -128,6 +134,8 @@ public class AfterDeathTests : GameTest
     {
         Returning(5, _best: 2);
         Eat(2);
+        Foods.Manager.UnpauseCreation();
+        Run("seconds 1");
         Food egg = Object.FindObjectsOfType<Food>().Single(_food => _food.Egg);
         egg.transform.position = Player.Instance.transform.TransformPoint(0, 0, 0.75f);
         Engine.Frame();
