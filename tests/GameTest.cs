@@ -54,6 +54,12 @@ public abstract class GameTest : IDisposable
         GooglePlayGames.PlayGamesPlatform.AchievementSteps.Clear();
         CloudOnce.Cloud.StandInSignedIn = false;
         CloudOnce.Cloud.SignIn(false, null);
+        foreach (Type pref in new[] { typeof(CloudOnce.CloudPrefs.CloudInt), typeof(CloudOnce.CloudPrefs.CloudFloat), typeof(CloudOnce.CloudPrefs.CloudBool), typeof(CloudOnce.CloudPrefs.CloudString) })
+        {
+            ((IDictionary)pref.BaseType.GetField("values", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).Clear();
+        }
+        // The game clock's speed is static too: a launch starts at normal speed.
+        Cores.Games.Time.SpeedDesired(1f, 0f);
     }
 
     protected static void Boot() => Program.Boot();

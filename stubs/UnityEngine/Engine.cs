@@ -84,6 +84,8 @@ namespace UnityStandIn
             FrameStep = 1f / 60;
             Time.time = Time.deltaTime = Time.unscaledDeltaTime = fixedTime = 0;
             Time.frameCount = 0;
+            // A fixed seed, so that a test plays the same game every run.
+            UnityEngine.Random.random = new System.Random(0);
             ClearTouches();
             Input.held.Clear();
             Input.up.Clear();

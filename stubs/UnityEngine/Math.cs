@@ -412,7 +412,7 @@ namespace UnityEngine
 
     public static class Random
     {
-        private static readonly System.Random random = new System.Random();
+        internal static System.Random random = new System.Random();
 
         public static float value => (float)random.NextDouble();
 
