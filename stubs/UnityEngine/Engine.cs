@@ -86,11 +86,10 @@ namespace UnityStandIn
             Time.frameCount = 0;
             // A fixed seed, so that a test plays the same game every run.
             UnityEngine.Random.random = new System.Random(0);
-            ClearTouches();
+            Input.touchList.Clear();
             Input.held.Clear();
             Input.up.Clear();
             Input.nextUp.Clear();
-            Input.mousePosition = Vector3.zero;
         }
 
         public static void RunInitializeHooks(RuntimeInitializeLoadType _type, params Assembly[] _assemblies)
@@ -226,14 +225,6 @@ namespace UnityStandIn
             {
                 Input.touchList[i] = touch;
             }
-        }
-
-        public static void ClearTouches() => Input.touchList.Clear();
-
-        public static void SetMouse(Vector3 _position, int _button, bool _down)
-        {
-            Input.mousePosition = _position;
-            Input.Set(-1 - _button, _down);
         }
 
         public static void SetKey(KeyCode _key, bool _down) => Input.Set((int)_key, _down);
