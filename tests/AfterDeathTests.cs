@@ -167,6 +167,19 @@ public class AfterDeathTests : GameTest
     }
 
     [Fact]
+    public void RatingNoGoesToDeathUnrated()
+    {
+        Returning(7);
+        Eat(1);
+        DieAndRefuseRewind();
+        Application.OpenedURL = null;
+        Run("press RatingApp ButtonRatingNo", "seconds 2");
+        Assert.Null(Application.OpenedURL);
+        Assert.False(User.AppRated);
+        Assert.True(Menu<Death>.IsLoaded);
+    }
+
+    [Fact]
     public void DeathReplayStartsANewRound()
     {
         Returning(1);
