@@ -93,6 +93,8 @@ public static class Program
                 break;
             case "focus": Engine.SetFocus(bool.Parse(arg)); break;
             case "pause": Engine.SetPause(bool.Parse(arg)); break;
+            case "ad": MoPubManager.StandInCloseRewardedVideo(arg == "watched"); break;
+            case "signin": CloudOnce.Cloud.StandInSignedIn = bool.Parse(arg); break;
             case "press": Press(_words); break;
             case "quit": return false;
             default: Console.WriteLine("unknown command"); break;
