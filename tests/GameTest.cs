@@ -64,6 +64,18 @@ public abstract class GameTest : IDisposable
 
     protected static void Boot() => Program.Boot();
 
+    /// <summary>A returning player: a user save with one game played and the coins given, then the start.</summary>
+    protected static void ReturningPlayer(int _coin = 0, Action<Cores.Saves.User> _set = null)
+    {
+        Cores.Saves.User user = SmartUnity.Saves.Data<Cores.Saves.User>.Create("DefaultUser");
+        user.SetNumberGame(1);
+        user.SetCoin(_coin);
+        _set?.Invoke(user);
+        user.Save();
+        Boot();
+        Run("seconds 6");
+    }
+
     /// <summary>Runs the start's commands, one a string: "seconds 2", "press Switch ButtonSelect", ...</summary>
     protected static void Run(params string[] _commands)
     {

@@ -21,16 +21,6 @@ using CaptureColor = Cores.Settings.DevCapture.CaptureColorTypes;
 
 public class LookAndSoundTests : GameTest
 {
-    /// <summary>A player with one game played boots to the Switch and the Wallet.</summary>
-    static void ReturningPlayer()
-    {
-        User user = SmartUnity.Saves.Data<User>.Create("DefaultUser");
-        user.SetNumberGame(1);
-        user.Save();
-        Boot();
-        Run("seconds 6");
-    }
-
     /// <summary>A control of the Settings menu, by its name.</summary>
     static T Control<T>(string _name) where T : Component => System.Array.Find(Engine.Find<Settings>().GetComponentsInChildren<T>(true), _control => _control.name == _name);
 

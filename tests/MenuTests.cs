@@ -15,18 +15,6 @@ using ColorUi = Utils.ColorUis;
 // Issue #6, jobs 1-5: the world switch, buying a world, the power help, the settings and the language.
 public class MenuTests : GameTest
 {
-    /// <summary>A returning player: a user save with games played and coins, then the start.</summary>
-    static void Returning(int _coin = 0, System.Action<User> _set = null)
-    {
-        User user = Data<User>.Create("DefaultUser");
-        user.SetNumberGame(1);
-        user.SetCoin(_coin);
-        _set?.Invoke(user);
-        user.Save();
-        Boot();
-        Run("seconds 6");
-    }
-
     static T Ui<T>(Component _root, string _name) => _root.GetComponentsInChildren<T>(true).First(_ui => (_ui as Component).name == _name);
 
     static string Text(Component _root, string _name) => Ui<TMP_Text>(_root, _name).text;
@@ -39,7 +27,7 @@ public class MenuTests : GameTest
         Cores.Saves.Universe universes = Data<Cores.Saves.Universe>.Create("DefaultUniverse");
         universes.GetUniverseSave(1).SetBestScore(42);
         universes.Save();
-        Returning();
+        ReturningPlayer();
 
         ScrollView scrollView = Engine.Find<ScrollView>();
         Item[] items = scrollView.GetComponentsInChildren<Item>(true).Where(_item => _item.transform.parent.name == "Content").ToArray();
@@ -70,7 +58,7 @@ public class MenuTests : GameTest
     [Fact]
     public void BuyingAWorldSpendsCoins()
     {
-        Returning(300);
+        ReturningPlayer(300);
         TMP_Text coin = Ui<TMP_Text>(Engine.Find<Wallet>(), "Coin"), coinAdd = Ui<TMP_Text>(Engine.Find<Wallet>(), "CoinAdd");
         Assert.Equal("300", coin.text);
         Run("key RightArrow", "seconds 1", "press Switch ButtonSelect");
@@ -90,7 +78,7 @@ public class MenuTests : GameTest
     [Fact]
     public void TooFewCoinsBuyNothing()
     {
-        Returning(150);
+        ReturningPlayer(150);
         Run("key RightArrow", "seconds 1", "press Switch ButtonSelect", "seconds 2");
         Assert.False(Switch.ItemSelected.Data.Unlocked);
         Assert.Equal(150, Manager.SaveUser.Coin);
@@ -100,7 +88,7 @@ public class MenuTests : GameTest
     [Fact]
     public void PowerHelpShowsTheWorldsPowerAndCloses()
     {
-        Returning();
+        ReturningPlayer();
         Run("key RightArrow", "seconds 1", "press Switch ButtonPowerHelp", "seconds 1");
         PowerHelp help = Engine.Find<PowerHelp>();
         Assert.Equal("GHOST", Text(help, "Name"));
@@ -115,7 +103,7 @@ public class MenuTests : GameTest
     [Fact]
     public void SettingsTogglesAreSavedAndObeyed()
     {
-        Returning();
+        ReturningPlayer();
         Run("press Switch ButtonSetting", "seconds 1");
         Settings settings = Engine.Find<Settings>();
         GameObject ambient = Engine.Find<Ambiants.Ambient>().gameObject;
@@ -140,7 +128,7 @@ public class MenuTests : GameTest
     [Fact]
     public void SettingsReachTheSocialAndStoreStandIns()
     {
-        Returning();
+        ReturningPlayer();
         Run("press Switch ButtonSetting", "seconds 1");
         System.IO.TextWriter console = System.Console.Out;
         System.IO.StringWriter log = new System.IO.StringWriter();
@@ -169,7 +157,7 @@ public class MenuTests : GameTest
     [Fact]
     public void DeveloperControlsDoWhatTheyName()
     {
-        Returning(0, _user =>
+        ReturningPlayer(0, _user =>
         {
             _user.SetNoAds(true);
             _user.SetAppRated(true);
@@ -222,7 +210,7 @@ public class MenuTests : GameTest
         Application.systemLanguage = SystemLanguage.French;
         try
         {
-            Returning();
+            ReturningPlayer();
         }
         finally
         {

@@ -23,7 +23,7 @@ public class RoundTests : GameTest
     /// Writes a save of a returning player who last played the world (unlocked, with that best score), boots, and
     /// starts the world from the Switch menu as its play button does.
     /// </summary>
-    public void Play(string _title, int _id, int _bestScore = 0, int _numberGame = 1)
+    void Play(string _title, int _id, int _bestScore = 0, int _numberGame = 1)
     {
         Directory.CreateDirectory(saves);
         User user = Data<User>.Create("DefaultUser");
@@ -45,7 +45,7 @@ public class RoundTests : GameTest
     }
 
     /// <summary>Ends the round: an obstacle (a body segment with its DeathCollider) on the head.</summary>
-    public static void Die()
+    static void Die()
     {
         Object.Instantiate(Resources.Load<GameObject>("Players/Body")).transform.position = Player.CollisionCenterPosition;
         Run("frames 2");
