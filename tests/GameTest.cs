@@ -43,6 +43,8 @@ public abstract class GameTest : IDisposable
                 }
             }
         }
+        // Firebase's dependency check ends on another thread: a test's events log at once, as once it has ended.
+        typeof(Cores.Analytics.Manager).GetField("firebaseReady", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, true);
         lock (Firebase.Analytics.FirebaseAnalytics.Events)
         {
             Firebase.Analytics.FirebaseAnalytics.Events.Clear();

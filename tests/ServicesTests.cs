@@ -309,12 +309,13 @@ public class ServicesTests : GameTest
         ResetStatic(typeof(Cores.Analytics.Manager), "WhenFirebaseReady", null);
         WriteUser("{\"numberGame\":3}");
         Boot();
+        Run("frames 1");
+        Assert.Equal("First_daily_session Total_days=0 Days_last_session=0 Total_games=3 Total_fullscreen_ads=0 Total_ad_score=0", FirebaseEvent("First_daily_session"));
         PlayAndDie();
         Run("press Rewind ButtonNo", "seconds 1");
         int score = Cores.Game.Instance.Score;
         Assert.Contains("ActivateApp", Facebook.Unity.FB.Calls);
         Assert.Contains("Connect", Tenjin.Calls);
-        Assert.Equal("First_daily_session Total_days=0 Days_last_session=0 Total_games=3 Total_fullscreen_ads=0 Total_ad_score=0", FirebaseEvent("First_daily_session"));
         Assert.Equal(new[] { "Initialize", "Start Garden", "Complete Garden " + score }, GameAnalytics.Calls);
         Assert.Matches("^Game_over Score=" + score + " Egg_currency=0 Duration_in_second=[0-9]+ World=Garden Revive=No X2=No Reborn=0 Total_games=4 ", FirebaseEvent("Game_over"));
     }
