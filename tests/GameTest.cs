@@ -32,14 +32,19 @@ public abstract class GameTest : IDisposable
         typeof(SmartUnity.EventSystemManager).GetField("clickRunning", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
         SmartUnity.EventSystemManager.EnableClick();
         // A test is a new launch: the ads and sign-in managers' state starts afresh, and so does the SDK stand-ins'
-        // (signed out, nothing recorded).
-        foreach (Type type in new[] { typeof(Cores.Mopubs.Manager), typeof(Cores.Socials.Manager) })
+        // (no pending ad event, signed out, nothing recorded).
+        foreach (Type type in new[] { typeof(Cores.Mopubs.Manager), typeof(Cores.Socials.Manager), typeof(MoPubManager), typeof(MoPubAndroid) })
         {
-            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
             {
                 if (!field.IsInitOnly)
                 {
                     field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+                }
+                else
+                {
+                    // The ad stand-in's pending events and loaded ads.
+                    field.FieldType.GetMethod("Clear", Type.EmptyTypes)?.Invoke(field.GetValue(null), null);
                 }
             }
         }
