@@ -65,13 +65,18 @@ public class RoundTests : GameTest
 
     static void Tap() => Run("touch down 540 1000", "frames 3", "touch up", "frames 2");
 
-    /// <summary>Puts a prop on the player's way, the given distance ahead.</summary>
-    static void Ahead(Component _prop, float _distance)
+    /// <summary>
+    /// Puts the player on the surface the given distance before a prop, where the scene placed it, heading at the
+    /// prop's front; its path is laid behind it as at the round's start.
+    /// </summary>
+    static void Before(Component _prop, float _distance)
     {
         Transform player = Player.transform;
-        _prop.transform.position = player.position;
-        _prop.transform.rotation = player.rotation;
-        _prop.transform.RotateAround(Vector3.zero, player.right, _distance / player.position.magnitude * Mathf.Rad2Deg);
+        player.position = _prop.transform.position.normalized * player.position.magnitude;
+        player.rotation = Quaternion.LookRotation(-_prop.transform.forward, player.position);
+        player.RotateAround(Vector3.zero, player.right, -_distance / player.position.magnitude * Mathf.Rad2Deg);
+        typeof(Player).GetField("path", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Player, new Players.Path(Game.PathMagnitudeSave));
+        typeof(Player).GetMethod("PathCreateInitial", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Player, null);
     }
 
     static bool Triggered(Animator _animator, string _trigger) =>
@@ -136,7 +141,7 @@ public class RoundTests : GameTest
         Spiderweb web = Engine.Find<Spiderweb>();
         Assert.True(web.Activated);
         Tap();
-        Ahead(web, 2f);
+        Before(web, 2f);
         bool cleared = false;
         for (int i = 0; i < 60; i++)
         {
@@ -151,11 +156,14 @@ public class RoundTests : GameTest
         Assert.Equal(1f, Player.SpeedMoveFactor);
     }
 
-    [Fact]
-    public void ActiveSpiderwebKills()
+    [Theory]
+    [InlineData("Spider Web", 5, "Spiderweb")]
+    [InlineData("Fireball", 3, "Building")]
+    [InlineData("Ghost", 2, "Log")]
+    public void PropsKill(string _title, int _id, string _prop)
     {
-        Play("Spider Web", 5);
-        Ahead(Engine.Find<Spiderweb>(), 1.5f);
+        Play(_title, _id);
+        Before(Object.FindObjectsOfType<Transform>().First(_transform => _transform.name == _prop), 1.5f);
         Run("seconds 1");
         Assert.True(Game.OnStateOnDeath || Game.OnStateDeath);
     }
@@ -165,7 +173,7 @@ public class RoundTests : GameTest
     {
         Play("Fireball", 3);
         DestructiveBuilding building = Engine.Find<DestructiveBuilding>();
-        Ahead(building, 2.5f);
+        Before(building, 2.5f);
         Tap();
         Run("seconds 2");
         Assert.False(building.GetComponent<Collider>().enabled);
@@ -179,7 +187,7 @@ public class RoundTests : GameTest
     {
         Play("Ghost", 2);
         Tap();
-        Ahead(Engine.Find<Bark>(), 1f);
+        Before(Engine.Find<Bark>(), 1f);
         bool inside = false;
         for (int i = 0; i < 60; i++)
         {

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine.Resources: assets are JSON files under UnityStandIn.Engine.ResourcesPath.
 // A ScriptableObject: { "$type": "Full.Type.Name", "field": value, ... }. A prefab: { "$type": "GameObject",
-// "name", "active", "layer", "tag", "position", "scale", "components": [ { "$type", fields... } ], "children" }.
+// "name", "active", "layer", "tag", "position", "rotation" (Euler angles, as the inspector shows them), "scale",
+// "components": [ { "$type", fields... } ], "children" }.
 // A reference is { "$ref": "Resources/Path" } or, inside the same prefab, { "$local": "Child/Sub" }.
 // Prefabs are inactive templates out of any scene; loaded assets are cached; a missing asset gives null.
 using System;
@@ -83,6 +84,9 @@ namespace UnityStandIn
                         break;
                     case "position":
                         g.transform.localPosition = (Vector3)Serial.Read(p.Value, typeof(Vector3), this);
+                        break;
+                    case "rotation":
+                        g.transform.localRotation = Quaternion.Euler((Vector3)Serial.Read(p.Value, typeof(Vector3), this));
                         break;
                     case "scale":
                         g.transform.localScale = (Vector3)Serial.Read(p.Value, typeof(Vector3), this);
