@@ -68,10 +68,10 @@ public class LookAndSoundTests : GameTest
         Assert.True(sources[0].isPlaying);
         Assert.False(sources[1].isPlaying);
 
-        Run("focus false", "focus true", "frames 1");
-        Assert.Equal(0.1f, sources[0].volume, 1);
-        Assert.Equal(0.5f, sources[1].volume, 1);
-        Run("seconds 4");
+        Run("focus false", "seconds 2");
+        Assert.Equal(0.1f, sources[0].volume, 2);
+        Assert.Equal(0.5f, sources[1].volume, 2);
+        Run("focus true", "seconds 4");
         Assert.Equal(1f, sources[0].volume);
         Assert.False(sources[1].isPlaying);
 

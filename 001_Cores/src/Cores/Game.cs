@@ -316,6 +316,7 @@ namespace Cores
                     }
 
                     state = States.AutoPause;
+                    Ambient.GamePause();
                     if (MenuManagers.Menu<Menus.Game>.IsLoaded)
                     {
                         MenuManagers.Menu<Menus.Game>.Unloader.Start();
