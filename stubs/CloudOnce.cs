@@ -58,6 +58,15 @@ namespace CloudOnce
                 Storage.Load();
         }
 
+        public static void SignOut()
+        {
+            if (IsSignedIn)
+            {
+                IsSignedIn = false;
+                OnSignedInChanged?.Invoke(false);
+            }
+        }
+
         public static class Storage
         {
             public static void Save()

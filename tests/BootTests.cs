@@ -38,14 +38,6 @@ public class BootTests : GameTest
         universe.Save();
     }
 
-    /// <summary>What the start does on "quit", then the next start.</summary>
-    static void QuitAndBoot()
-    {
-        PlayerPrefs.Save();
-        Engine.Reset();
-        Boot();
-    }
-
     [Fact]
     public void BootLoadsDataSavesAndManagers()
     {

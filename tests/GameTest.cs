@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.IO;
 using System.Reflection;
+using UnityEngine;
 using UnityStandIn;
 using Xunit;
 
@@ -17,37 +18,7 @@ public abstract class GameTest : IDisposable
     {
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", saves);
         Engine.Reset();
-        // The game keeps static lists and a static click lock: a test that ended mid-load or mid-click must not
-        // leave them to the next one.
-        foreach (Type type in typeof(Cores.Core).Assembly.GetTypes())
-        {
-            foreach (FieldInfo field in type.IsGenericTypeDefinition ? new FieldInfo[0] : type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-            {
-                if (!field.IsLiteral && field.GetValue(null) is IList list && !(list is Array))
-                {
-                    list.Clear();
-                }
-            }
-        }
-        typeof(SmartUnity.EventSystemManager).GetField("clickRunning", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
-        SmartUnity.EventSystemManager.EnableClick();
-        // A test is a new launch: the ads and sign-in managers' state starts afresh, and so does the SDK stand-ins'
-        // (no pending ad event, signed out, nothing recorded).
-        foreach (Type type in new[] { typeof(Cores.Mopubs.Manager), typeof(Cores.Socials.Manager), typeof(MoPubManager), typeof(MoPubAndroid) })
-        {
-            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-            {
-                if (!field.IsInitOnly)
-                {
-                    field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
-                }
-                else
-                {
-                    // The ad stand-in's pending events and loaded ads.
-                    field.FieldType.GetMethod("Clear", Type.EmptyTypes)?.Invoke(field.GetValue(null), null);
-                }
-            }
-        }
+        ClearStatics();
         // Firebase's dependency check ends on another thread: a test's events log at once, as once it has ended.
         typeof(Cores.Analytics.Manager).GetField("firebaseReady", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, true);
         lock (Firebase.Analytics.FirebaseAnalytics.Events)
@@ -69,7 +40,51 @@ public abstract class GameTest : IDisposable
         Cores.Games.Time.SpeedDesired(1f, 0f);
     }
 
+    /// <summary>A new launch: the game keeps static state that a new process starts without.</summary>
+    static void ClearStatics()
+    {
+        // The game keeps static lists and a static click lock: a test that ended mid-load or mid-click must not
+        // leave them to the next one.
+        foreach (Type type in typeof(Cores.Core).Assembly.GetTypes())
+        {
+            foreach (FieldInfo field in type.IsGenericTypeDefinition ? new FieldInfo[0] : type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (!field.IsLiteral && field.GetValue(null) is IList list && !(list is Array))
+                {
+                    list.Clear();
+                }
+            }
+        }
+        typeof(SmartUnity.EventSystemManager).GetField("clickRunning", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 0);
+        SmartUnity.EventSystemManager.EnableClick();
+        // The ads and sign-in managers' state starts afresh, and so do the ad stand-in's pending events.
+        foreach (Type type in new[] { typeof(Cores.Mopubs.Manager), typeof(Cores.Socials.Manager), typeof(MoPubManager), typeof(MoPubAndroid) })
+        {
+            foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (!field.IsInitOnly)
+                {
+                    field.SetValue(null, field.FieldType.IsValueType ? Activator.CreateInstance(field.FieldType) : null);
+                }
+                else
+                {
+                    // The ad stand-in's pending events and loaded ads.
+                    field.FieldType.GetMethod("Clear", Type.EmptyTypes)?.Invoke(field.GetValue(null), null);
+                }
+            }
+        }
+    }
+
     protected static void Boot() => Program.Boot();
+
+    /// <summary>What the start does on "quit", then the next start.</summary>
+    protected static void QuitAndBoot()
+    {
+        PlayerPrefs.Save();
+        Engine.Reset();
+        ClearStatics();
+        Boot();
+    }
 
     /// <summary>A returning player: a user save with one game played and the coins given, then the start.</summary>
     protected static void ReturningPlayer(int _coin = 0, Action<Cores.Saves.User> _set = null)
@@ -91,6 +106,10 @@ public abstract class GameTest : IDisposable
             Program.Run(command.Split(' '));
         }
     }
+
+    /// <summary>Whether the trigger was set on the animator since it was last asked.</summary>
+    protected static bool Triggered(UnityEngine.Animator _animator, string _trigger) =>
+        ((System.Collections.Generic.HashSet<string>)typeof(UnityEngine.Animator).GetField("triggers", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_animator)).Remove(_trigger);
 
     public void Dispose()
     {

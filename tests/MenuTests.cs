@@ -126,32 +126,62 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void SettingsReachTheSocialAndStoreStandIns()
+    public void SettingsPlayGamesButtonSignsInShowsARefusalAndSignsOut()
+    {
+        ReturningPlayer();
+        Run("press Switch ButtonSetting", "seconds 1");
+        Animator animator = Engine.Find<Settings>().GetComponent<Animator>();
+        Run("press Settings ButtonLoginOutPlayGames", "seconds 1");
+        Assert.True(Triggered(animator, "PlayGamesLoginError"));
+        Assert.False(Manager.SaveUser.SocialConnected);
+
+        System.IO.TextWriter console = System.Console.Out;
+        System.IO.StringWriter log = new System.IO.StringWriter();
+        System.Console.SetOut(log);
+        try
+        {
+            Run("signin true", "press Settings ButtonLoginOutPlayGames", "seconds 1", "press Settings ButtonAchievements", "seconds 1");
+        }
+        finally
+        {
+            System.Console.SetOut(console);
+        }
+        Assert.True(Triggered(animator, "PlayGamesLogin"));
+        Assert.True(Manager.SaveUser.SocialConnected);
+        Assert.Contains("achievements shown", log.ToString());
+
+        Run("press Settings ButtonLoginOutPlayGames", "seconds 1");
+        Assert.True(Triggered(animator, "PlayGamesLogout"));
+        Assert.False(CloudOnce.Cloud.IsSignedIn);
+        Assert.False(Manager.SaveUser.SocialConnected);
+        // The next start does not sign in again.
+        QuitAndBoot();
+        Run("seconds 6");
+        Assert.True(Menu<Switch>.IsLoaded);
+        Assert.False(CloudOnce.Cloud.IsSignedIn);
+    }
+
+    [Fact]
+    public void SettingsReachTheStoreAndTheCredits()
     {
         ReturningPlayer();
         Run("press Switch ButtonSetting", "seconds 1");
         System.IO.TextWriter console = System.Console.Out;
         System.IO.StringWriter log = new System.IO.StringWriter();
         System.Console.SetOut(log);
-        CloudOnce.Cloud.StandInSignedIn = true;
         try
         {
-            Run("press Settings ButtonLoginOutPlayGames", "seconds 1", "press Settings ButtonAchievements", "seconds 1",
-                "press Settings ButtonNoAds", "seconds 1", "press Settings ButtonCredits", "seconds 0.5");
-            Assert.True(Manager.SaveUser.SocialConnected);
-            Assert.Contains("achievements shown", log.ToString());
-            Assert.Contains("not paid", log.ToString());
-            Assert.False(Manager.SaveUser.NoAds);
-            Assert.True(Menu<BannerAds>.IsLoaded);
-            Assert.True(Menu<Credits>.IsLoaded);
-            Assert.False(Menu<Settings>.IsLoaded);
+            Run("press Settings ButtonNoAds", "seconds 1", "press Settings ButtonCredits", "seconds 0.5");
         }
         finally
         {
             System.Console.SetOut(console);
-            CloudOnce.Cloud.StandInSignedIn = false;
-            CloudOnce.Cloud.SignIn(false, null);
         }
+        Assert.Contains("not paid", log.ToString());
+        Assert.False(Manager.SaveUser.NoAds);
+        Assert.True(Menu<BannerAds>.IsLoaded);
+        Assert.True(Menu<Credits>.IsLoaded);
+        Assert.False(Menu<Settings>.IsLoaded);
     }
 
     [Fact]

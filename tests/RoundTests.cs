@@ -79,9 +79,6 @@ public class RoundTests : GameTest
         typeof(Player).GetMethod("PathCreateInitial", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Player, null);
     }
 
-    static bool Triggered(Animator _animator, string _trigger) =>
-        ((System.Collections.Generic.HashSet<string>)typeof(Animator).GetField("triggers", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_animator)).Remove(_trigger);
-
     [Fact]
     public void RoundEatsGrowsScoresChainsAndLevelsUp()
     {

@@ -360,7 +360,7 @@ namespace Menus
                 }
                 else
                 {
-                    Cores.Saves.Clouds.Manager.Instance.Logout(_success =>
+                    Cores.Socials.Manager.SignOut(_success =>
                     {
                         animator.SetTrigger("PlayGamesLogout");
                         animator.SetBool("Achievements", false);

@@ -113,6 +113,12 @@ namespace Cores.Socials
 
 		void OnSignInFailed()
 		{
+			// A refused sign-in answers the pending callback once, as a sign-in change does.
+			if (whenAuthentifiate != null)
+			{
+				whenAuthentifiate(false);
+				whenAuthentifiate = null;
+			}
 		}
 
 		public static void SignIn(bool _autoCallbackInit = false, bool _force = false, Action<bool> _whenAuthentifiate = null)
@@ -160,6 +166,13 @@ namespace Cores.Socials
 				Saves.Manager.SaveUser.SetSocialConnected(_signed);
 				Saves.Manager.SaveUser.Save();
 			});
+		}
+
+		public static void SignOut(Action<bool> _whenSignedOut)
+		{
+			// OnSignedInChanged saves the social-connected flag as false.
+			Cloud.SignOut();
+			_whenSignedOut(!Cloud.IsSignedIn);
 		}
 
 		public static void ReportScore(string _leaderboard, int _score)
