@@ -98,6 +98,13 @@ public class MenuTests : GameTest
         Run("press PowerHelp ButtonClose", "seconds 1");
         Assert.False(Menu<PowerHelp>.IsLoaded);
         Assert.True(Menu<Switch>.IsLoaded);
+
+        Run("key RightArrow", "seconds 1", "press Switch ButtonPowerHelp", "seconds 1");
+        help = Engine.Find<PowerHelp>();
+        Assert.Equal("FIREBALL", Text(help, "Name"));
+        Assert.NotNull(World("Fireball").PowerHelpVideo);
+        Assert.NotSame(World("Ghost").PowerHelpVideo, World("Fireball").PowerHelpVideo);
+        Assert.Equal(World("Fireball").PowerHelpVideo, Ui<UnityEngine.Video.VideoPlayer>(help, "Video").clip);
     }
 
     [Fact]
