@@ -11,7 +11,7 @@ using Xunit;
 using Food = Foods.Food;
 using Object = UnityEngine.Object;
 
-/// <summary>Issue #5, jobs 5-10: what follows a death (rewind, egg, rating, death menu, bonuses) and the auto-pause.</summary>
+/// <summary>What follows a death (rewind, egg, rating, death menu, bonuses) and the auto-pause.</summary>
 public class AfterDeathTests : GameTest
 {
     static Cores.Game Game => Cores.Game.Instance;

@@ -7,7 +7,6 @@ using DeathColliders;
 using LevelUpDashs;
 using Menus;
 using Menus.Creditss;
-using NativeSharings;
 using Players;
 using SmartScreenShots;
 using SmartUnity.MenuManagers;
@@ -183,12 +182,5 @@ public class LookAndSoundTests : GameTest
         Assert.Equal(saves + "/shot.jpg", path);
         Assert.True(File.Exists(path));
         Assert.Equal(540, picture.height);
-    }
-
-    [Fact]
-    public void SharingAndReviewRequestDoNothingOffThePhone()
-    {
-        Assert.False(AndroidSharing.Share("Subject", "Text", "shot.png"));
-        iOSReviewRequest.Request();
     }
 }

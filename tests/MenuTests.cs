@@ -12,7 +12,7 @@ using UnityStandIn;
 using Xunit;
 using ColorUi = Utils.ColorUis;
 
-// Issue #6, jobs 1-5: the world switch, buying a world, the power help, the settings and the language.
+// The world switch, buying a world, the power help, the settings and the language.
 public class MenuTests : GameTest
 {
     static T Ui<T>(Component _root, string _name) => _root.GetComponentsInChildren<T>(true).First(_ui => (_ui as Component).name == _name);

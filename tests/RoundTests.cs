@@ -1,4 +1,4 @@
-// Issue "A round", jobs 1-4: a round from the start through the worlds, their powers and props, to the death and its save.
+// A round from the start through the worlds, their powers and props, to the death and its save.
 using System.IO;
 using System.Linq;
 using System.Reflection;

@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine.Input: touches and keys as the host or a test sets them through UnityStandIn.Engine; a
-// phone has no mouse, so no button is ever held. A key released counts as "Up" during the next frame.
+// Stand-in for UnityEngine.Input: touches and keys as the host or a test sets them through UnityStandIn.Engine. A key
+// released counts as "Up" during the next frame.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -43,10 +43,6 @@ namespace UnityEngine
         public static int touchCount => touchList.Count;
 
         public static Touch GetTouch(int index) => touchList[index];
-
-        public static Vector3 mousePosition => Vector3.zero;
-
-        public static bool GetMouseButton(int button) => false;
 
         public static bool GetKeyUp(KeyCode key) => up.Contains((int)key);
 

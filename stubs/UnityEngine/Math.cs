@@ -465,11 +465,9 @@ namespace UnityEngine
     {
         public float time;
         public float value;
-        public float inTangent;
-        public float outTangent;
     }
 
-    // Keys sorted by time; clamped before the first and after the last key, Hermite between keys.
+    // Keys sorted by time; clamped before the first and after the last key, Hermite with flat tangents between keys.
     [Serializable]
     public class AnimationCurve
     {
@@ -490,13 +488,8 @@ namespace UnityEngine
                 Keyframe k0 = keys[i - 1], k1 = keys[i];
                 if (time < k1.time)
                 {
-                    float dt = k1.time - k0.time;
-                    if (float.IsInfinity(k0.outTangent) || float.IsInfinity(k1.inTangent))
-                    {
-                        return k0.value;
-                    }
-                    float t = (time - k0.time) / dt, t2 = t * t, t3 = t2 * t;
-                    return (2 * t3 - 3 * t2 + 1) * k0.value + (t3 - 2 * t2 + t) * k0.outTangent * dt + (3 * t2 - 2 * t3) * k1.value + (t3 - t2) * k1.inTangent * dt;
+                    float t = (time - k0.time) / (k1.time - k0.time), t2 = t * t, t3 = t2 * t;
+                    return (2 * t3 - 3 * t2 + 1) * k0.value + (3 * t2 - 2 * t3) * k1.value;
                 }
             }
             return keys[keys.Length - 1].value;

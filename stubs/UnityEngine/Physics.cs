@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's physics: colliders (sphere, box, capsule), Rigidbody (kept values, no simulation)
+// Stand-in for UnityEngine's physics: colliders (sphere, capsule), Rigidbody (kept values, no simulation)
 // and the Physics overlap queries, computed against the enabled colliders of active objects in world space.
 using System;
 using System.Collections.Generic;
@@ -53,18 +53,6 @@ namespace UnityEngine
         internal override bool OverlapSphere(Vector3 _center, float _radius) => (transform.TransformPoint(center) - _center).magnitude <= WorldRadius + _radius;
 
         internal override bool OverlapBox(Vector3 _center, Vector3 _halfExtents, Quaternion _orientation) => Physics.BoxDistance(_center, _halfExtents, _orientation, transform.TransformPoint(center)) <= WorldRadius;
-    }
-
-    public class BoxCollider : Collider
-    {
-        public Vector3 center;
-        public Vector3 size = Vector3.one;
-
-        private Vector3 HalfExtents => Vector3.Scale(size, Scale) * 0.5f;
-
-        internal override bool OverlapSphere(Vector3 _center, float _radius) => Physics.BoxDistance(transform.TransformPoint(center), HalfExtents, transform.rotation, _center) <= _radius;
-
-        internal override bool OverlapBox(Vector3 _center, Vector3 _halfExtents, Quaternion _orientation) => Physics.BoxesOverlap(transform.TransformPoint(center), HalfExtents, transform.rotation, _center, _halfExtents, _orientation);
     }
 
     // direction: 0 = X, 1 = Y, 2 = Z axis of the object. A box query tests the capsule's bounding box.

@@ -4,7 +4,7 @@ namespace Controllers
 {
     /// <summary>
     /// One finger anywhere on the screen: a horizontal swipe from where it touched steers, a short
-    /// tap without a swipe fires the power. The mouse works as the finger.
+    /// tap without a swipe fires the power.
     /// </summary>
     public class OneFinger : Controller
     {
@@ -21,8 +21,7 @@ namespace Controllers
 
         public void Update()
         {
-            bool touched = Input.touchCount > 0;
-            bool held = touched || Input.GetMouseButton(0);
+            bool held = Input.touchCount > 0;
             began = held && !pressed;
             tap = !held && pressed && !swiped && pressDuration < tapDuration;
             pressed = held;
@@ -31,7 +30,7 @@ namespace Controllers
                 return;
 
             // ZoneSize is in inches: a swipe that long turns fully.
-            float x = touched ? Input.GetTouch(0).position.x : Input.mousePosition.x;
+            float x = Input.GetTouch(0).position.x;
             float zone = ControllerSetting.ZoneSize * Cores.Settings.Device.Dpi;
             if (began)
             {

@@ -4,7 +4,7 @@ namespace Controllers
 {
     /// <summary>
     /// Two thumbs: holding the left half of the screen turns left, the right half turns right, and
-    /// touching both halves fires the power. The mouse works as a finger; its right button holds both halves.
+    /// touching both halves fires the power.
     /// </summary>
     public class TwoFinger : Controller
     {
@@ -17,18 +17,11 @@ namespace Controllers
 
         public void Update()
         {
-            bool left = Input.GetMouseButton(1);
-            bool right = left;
+            bool left = false;
+            bool right = false;
             for (int i = 0; i < Input.touchCount; i++)
             {
                 if (Input.GetTouch(i).position.x < Screen.width * 0.5f)
-                    left = true;
-                else
-                    right = true;
-            }
-            if (Input.GetMouseButton(0))
-            {
-                if (Input.mousePosition.x < Screen.width * 0.5f)
                     left = true;
                 else
                     right = true;

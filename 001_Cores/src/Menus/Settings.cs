@@ -229,7 +229,7 @@ namespace Menus
         {
             if (LanguageList.NumberOfLanguage > _value)
             {
-                Cores.Saves.Manager.SaveSetting.SetLanguage(LanguageList.List.FindAll(_language => _language.Enabled)[_value]);
+                Cores.Saves.Manager.SaveSetting.SetLanguage(LanguageList.List[_value]);
             }
             else
             {
