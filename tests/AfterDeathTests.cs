@@ -89,19 +89,11 @@ public class AfterDeathTests : GameTest
         Run("seconds 2");
         Assert.True(Menu<Rewind>.IsLoaded);
         // What the game logs during the rewind: no exception.
-        System.IO.TextWriter console = System.Console.Out;
-        System.IO.StringWriter log = new System.IO.StringWriter();
-        System.Console.SetOut(log);
-        try
+        Assert.DoesNotContain("Exception", Logged(() =>
         {
             Run("press Rewind ButtonYes");
             WatchAd(true);
-        }
-        finally
-        {
-            System.Console.SetOut(console);
-        }
-        Assert.DoesNotContain("Exception", log.ToString());
+        }));
         Assert.Equal(Cores.Game.States.Run, Game.State);
         Assert.False(Menu<Rewind>.IsLoaded);
         Assert.True((dead - Player.Instance.transform.position).magnitude > 3f);

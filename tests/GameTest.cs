@@ -107,6 +107,23 @@ public abstract class GameTest : IDisposable
         }
     }
 
+    /// <summary>What the game printed while the action ran.</summary>
+    protected static string Logged(Action _action)
+    {
+        TextWriter console = Console.Out;
+        StringWriter log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            _action();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return log.ToString();
+    }
+
     /// <summary>Whether the trigger was set on the animator since it was last asked.</summary>
     protected static bool Triggered(UnityEngine.Animator _animator, string _trigger) =>
         ((System.Collections.Generic.HashSet<string>)typeof(UnityEngine.Animator).GetField("triggers", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_animator)).Remove(_trigger);

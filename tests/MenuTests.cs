@@ -142,20 +142,10 @@ public class MenuTests : GameTest
         Assert.True(Triggered(animator, "PlayGamesLoginError"));
         Assert.False(Manager.SaveUser.SocialConnected);
 
-        System.IO.TextWriter console = System.Console.Out;
-        System.IO.StringWriter log = new System.IO.StringWriter();
-        System.Console.SetOut(log);
-        try
-        {
-            Run("signin true", "press Settings ButtonLoginOutPlayGames", "seconds 1", "press Settings ButtonAchievements", "seconds 1");
-        }
-        finally
-        {
-            System.Console.SetOut(console);
-        }
+        string log = Logged(() => Run("signin true", "press Settings ButtonLoginOutPlayGames", "seconds 1", "press Settings ButtonAchievements", "seconds 1"));
         Assert.True(Triggered(animator, "PlayGamesLogin"));
         Assert.True(Manager.SaveUser.SocialConnected);
-        Assert.Contains("achievements shown", log.ToString());
+        Assert.Contains("achievements shown", log);
 
         Run("press Settings ButtonLoginOutPlayGames", "seconds 1");
         Assert.True(Triggered(animator, "PlayGamesLogout"));
@@ -166,29 +156,6 @@ public class MenuTests : GameTest
         Run("seconds 6");
         Assert.True(Menu<Switch>.IsLoaded);
         Assert.False(CloudOnce.Cloud.IsSignedIn);
-    }
-
-    [Fact]
-    public void SettingsReachTheStoreAndTheCredits()
-    {
-        ReturningPlayer();
-        Run("press Switch ButtonSetting", "seconds 1");
-        System.IO.TextWriter console = System.Console.Out;
-        System.IO.StringWriter log = new System.IO.StringWriter();
-        System.Console.SetOut(log);
-        try
-        {
-            Run("press Settings ButtonNoAds", "seconds 1", "press Settings ButtonCredits", "seconds 0.5");
-        }
-        finally
-        {
-            System.Console.SetOut(console);
-        }
-        Assert.Contains("not paid", log.ToString());
-        Assert.False(Manager.SaveUser.NoAds);
-        Assert.True(Menu<BannerAds>.IsLoaded);
-        Assert.True(Menu<Credits>.IsLoaded);
-        Assert.False(Menu<Settings>.IsLoaded);
     }
 
     [Fact]

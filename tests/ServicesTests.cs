@@ -33,22 +33,6 @@ public class ServicesTests : GameTest
     static void ResetStatic(System.Type _type, string _field, object _value) =>
         _type.GetField(_field, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, _value);
 
-    static string Logged(Action _action)
-    {
-        TextWriter console = Console.Out;
-        StringWriter log = new StringWriter();
-        Console.SetOut(log);
-        try
-        {
-            _action();
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        return log.ToString();
-    }
-
     // Firebase logs from a worker thread until its dependency check has answered.
     static string FirebaseEvent(string _name)
     {
