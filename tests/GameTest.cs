@@ -125,8 +125,8 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>Whether the trigger was set on the animator since it was last asked.</summary>
-    protected static bool Triggered(UnityEngine.Animator _animator, string _trigger) =>
-        ((System.Collections.Generic.HashSet<string>)typeof(UnityEngine.Animator).GetField("triggers", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_animator)).Remove(_trigger);
+    protected static bool Triggered(Animator _animator, string _trigger) =>
+        ((System.Collections.Generic.HashSet<string>)typeof(Animator).GetField("triggers", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(_animator)).Remove(_trigger);
 
     public void Dispose()
     {
