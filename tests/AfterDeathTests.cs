@@ -91,7 +91,9 @@ public class AfterDeathTests : GameTest
         // What the game logs during the rewind: no exception.
         Assert.DoesNotContain("Exception", Logged(() =>
         {
-            Run("press Rewind ButtonYes");
+            // The ad stays open past the countdown's end: the revive is not declined meanwhile.
+            Run("press Rewind ButtonYes", "seconds 5");
+            Assert.False(Menu<Death>.IsLoaded);
             WatchAd(true);
         }));
         Assert.Equal(Cores.Game.States.Run, Game.State);
@@ -213,6 +215,8 @@ public class AfterDeathTests : GameTest
     {
         Returning(3);
         Eat(8);
+        // Bites came faster than the count-ups: the score shown still reaches the total.
+        Assert.Equal(Game.Score.ToString("000"), ((TMPro.TMP_Text)typeof(Score).GetField("gameScore", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Engine.Find<Score>())).text);
         DieAndRefuseRewind();
         Assert.True(Menu<BonusUniverseUnlocked>.IsLoaded);
         Run("press Death ButtonContinue", "seconds 4");
@@ -235,12 +239,26 @@ public class AfterDeathTests : GameTest
     public void BonusGoldAddsHundredCoins()
     {
         Returning(3);
+        // A bonus comes after bonusEachTimeMin of play.
+        Run("seconds 1");
         Die();
         Run("seconds 3");
         Assert.True(Menu<BonusGold>.IsLoaded);
         Run("press BonusGold ButtonUseCoin");
         WatchAd(true);
         Assert.Equal(100, User.Coin);
+
+        // The next death, with an ad ready, gets no bonus: too soon after this one.
+        Run("press Death ButtonContinue");
+        while (!Game.OnStateRun)
+        {
+            Engine.Frame();
+        }
+        Die();
+        Run("seconds 3");
+        Assert.True(Cores.Mopubs.Manager.RewardedLoaded);
+        Assert.True(Menu<Death>.IsLoaded);
+        Assert.False(Menu<BonusGold>.IsLoaded);
     }
 
     [Fact]
@@ -249,6 +267,7 @@ public class AfterDeathTests : GameTest
         Returning(3, _unlocked: 2);
         // The multiplier is drawn against bonusPercentMulti: made certain here.
         typeof(Cores.Game).GetField("bonusPercentMulti", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(Game, 1f);
+        Run("seconds 1");
         Die();
         Run("seconds 3");
         Assert.True(Menu<BonusMultiplicator>.IsLoaded);

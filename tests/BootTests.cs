@@ -68,15 +68,20 @@ public class BootTests : GameTest
         Run("seconds 1.5");
         Assert.True(Menu<Loading>.IsLoaded);
         Assert.True(Cores.Game.Instance.OnStateAwake);
-        Run("seconds 1");
+        while (!Menu<TutorialOneFinger>.IsLoaded)
+        {
+            Engine.Frame();
+        }
         Assert.False(Menu<Loading>.IsLoaded);
         Assert.Equal(Universes.UniverseList.Instance.Tutorial, Core.Instance.CurrentUniverse.UniversData);
         Assert.True(Cores.Game.Instance.OnStateRun);
         Assert.True(Menu<Score>.IsLoaded && Menu<Menus.Game>.IsLoaded);
-        Assert.True(Menu<TutorialOneFinger>.IsLoaded);
         Assert.False(Menu<Switch>.IsLoaded);
-        Run("touch down 900 1000", "seconds 0.5");
-        Assert.True(Players.Player.Instance.StartPlayAt > 0);
+        // A swipe before the tutorial's hint has shown: the tutorial still goes.
+        Run("touch down 540 1000", "frames 2", "touch move 800 1000", "seconds 0.2");
+        Assert.True(Players.Player.Instance.StartPlay);
+        Run("seconds 2");
+        Assert.False(Menu<TutorialOneFinger>.IsLoaded);
     }
 
     [Fact]

@@ -56,6 +56,11 @@ public class LookAndSoundTests : GameTest
         Run("seconds 2");
         Assert.False(Menu<Credits>.IsLoaded);
         Assert.True(Menu<Settings>.IsLoaded);
+
+        // Back before the game camera's blend out has ended: it comes back and stays on.
+        Run("press Settings ButtonCredits", "seconds 0.45", "press Credits ButtonBack", "seconds 2");
+        Assert.True(Menu<Settings>.IsLoaded);
+        Assert.True(Engine.Find<Cores.Cameras.CameraGame>().gameObject.activeSelf);
     }
 
     [Fact]

@@ -42,10 +42,12 @@ public class MenuTests : GameTest
         Assert.Equal(World("Ghost").UiColorPrimary, ColorUi.Manager.Instance.GetColor(ColorUi.ColorUi.Colors.PrimaryColor));
 
         scrollView.OnBeginDrag(null);
-        scrollView.GetComponent<ScrollRect>().horizontalNormalizedPosition = 0.4f;
+        scrollView.GetComponent<ScrollRect>().horizontalNormalizedPosition = 0.45f;
         scrollView.OnEndDrag(null);
         Run("seconds 1");
         Assert.Equal("Fireball", Switch.ItemSelected.Data.Title);
+        // Released with the finger still: the view snaps onto the card.
+        Assert.Equal(0.4f, scrollView.GetComponent<ScrollRect>().horizontalNormalizedPosition, 2);
         Assert.Equal("Reach 30 with the GARDEN to UNLOCK", Text(Engine.Find<Switch>(), "InfoUnlock"));
 
         Run("key LeftArrow", "seconds 1", "key LeftArrow", "seconds 1", "press Switch ButtonSelect", "seconds 3");

@@ -124,6 +124,11 @@ public class OwnClassesTests : GameTest
         Assert.True(Menu<Graphy>.IsLoaded);
         Assert.Equal(2, scenes);
         Assert.Equal(3, ends);
+
+        // A loader for the menu already loaded: only its own end callback runs.
+        Menu<Graphy>.Loader.AtEnd(() => ends += 10).Start();
+        Run("seconds 1");
+        Assert.Equal(13, ends);
     }
 
     [Fact]

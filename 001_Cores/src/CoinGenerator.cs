@@ -16,7 +16,7 @@ public class CoinGenerator : MonoBehaviour
         // Timer starts at zero, so the first coin spawns on the first frame. At most one coin
         // spawns per frame.
         nextGenerate -= Time.deltaTime;
-        if( nextGenerate <= 0 && coinGenerated <= coinToGenerate )
+        if( nextGenerate <= 0 && coinGenerated < coinToGenerate )
         {
             nextGenerate = generateEach;
             coinGenerated++;

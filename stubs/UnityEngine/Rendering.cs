@@ -118,6 +118,8 @@ namespace UnityEngine
         public void SetFloat(string name, float value) => properties[name] = value;
 
         public void SetInt(string name, int value) => properties[name] = value;
+
+        public void SetTexture(string name, Texture value) => properties[name] = value;
     }
 
     public class Shader : Object

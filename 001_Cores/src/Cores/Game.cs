@@ -756,7 +756,9 @@ namespace Cores
 
         public bool CheckBonus()
         {
-            return Saves.Manager.SaveUser.NumberGame >= bonusMinGame;
+            return Saves.Manager.SaveUser.NumberGame >= bonusMinGame
+                && Saves.Manager.SaveUser.NumberGame - Saves.Manager.SaveUser.LastBonus >= bonusEachGameMin
+                && Saves.Manager.SaveUser.PlayingTime - Saves.Manager.SaveUser.LastBonusTime >= bonusEachTimeMin;
         }
 
         private void LoadRewindMenu()

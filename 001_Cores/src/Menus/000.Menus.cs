@@ -818,6 +818,9 @@ namespace Menus
         {
             EventSystemManager.Click(_callback =>
             {
+                // The countdown stops here, so it cannot decline the revive while the ad is open.
+                iTween.Stop(gameObject);
+
                 // The click callback runs before the ad shows, so the click is released while the
                 // ad is open. Input is then blocked again once the result comes back.
                 _callback.Invoke();

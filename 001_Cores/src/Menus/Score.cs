@@ -81,11 +81,10 @@ namespace Menus
             if (mode == Modes.Game)
             {
                 // Each change queues one count-up slot for the difference, so a jump from 40 to 55
-                // shows "+15" and then sets the text to 055 once that slot's callback runs.
-                if (gameScoreDisplay != game.Score)
+                // shows "+15" and then sets the text to 055 once that slot's callback runs. While
+                // every slot is busy the change waits, and a later frame carries the full total.
+                if (gameScoreDisplay != game.Score && AddScore(game.Score - gameScoreDisplay, game.Score))
                 {
-                    AddScore(game.Score - gameScoreDisplay, game.Score);
-
                     gameScoreDisplay = game.Score;
                 }
 
@@ -210,7 +209,7 @@ namespace Menus
             scoreGroupRectTransform.anchoredPosition = Vector2.zero;
         }
 
-        private void AddScore(int _addScore, int _displayScore)
+        private bool AddScore(int _addScore, int _displayScore)
         {
             foreach (AddScore addScore in addScores)
             {
@@ -220,12 +219,13 @@ namespace Menus
                     // game.Score by up to addScoreDuration.
                     addScore.Display(_addScore, addScoreDuration, () => { gameScore.text = _displayScore.ToString("000"); });
 
-                    // Only the first idle slot is used. If every slot is busy, this change gets no
-                    // slot and its callback never sets the text; the next change still carries the
-                    // full new total.
-                    return;
+                    // Only the first idle slot is used.
+                    return true;
                 }
             }
+
+            // Every slot is busy: the caller keeps the change for a later frame.
+            return false;
         }
 
         public static void NoBonus()

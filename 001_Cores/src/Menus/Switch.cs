@@ -206,8 +206,7 @@ namespace Menus
                 SmartUnity.Coroutine.KillCoroutines(coroutineHandleChangeColor);
 
             // Only the latest selection gets its colour applied; the previous pending change is
-            // killed just above. The delay argument is passed in but the wait below stays fixed at
-            // 0.2 seconds.
+            // killed just above.
             coroutineHandleChangeColor = SmartUnity.Coroutine.RunCoroutine(ChangeColorDelay(switchColorTime, _itemSelected));
 
             // Button and texts refresh at once; only the colour waits.
@@ -217,7 +216,7 @@ namespace Menus
         /// Change Color Delay.
         IEnumerator<float> ChangeColorDelay(float _delay, Item _itemSelected)
         {
-            yield return SmartUnity.Coroutine.WaitForSeconds(0.2f);
+            yield return SmartUnity.Coroutine.WaitForSeconds(_delay);
 
             _itemSelected.Data.SetColor();
         }

@@ -96,13 +96,9 @@ namespace Menus
             // Tutos
             if (tutoWanted && DEPRECATEDSingleMonoBehavior<Player>.Instance.StartPlay)
             {
-                // Hide tuto
-                if (tutoShown)
-                {
-                    // Hides only if the delayed show already ran; otherwise pausing the coroutine
-                    // below stops it from showing at all.
-                    SmartUnity.Coroutine.RunCoroutine(SwipeTutoHide(hideTutoAfter));
-                }
+                // Hide tuto, at once if the delayed show has not run yet: pausing the coroutine
+                // below stops it from showing at all.
+                SmartUnity.Coroutine.RunCoroutine(SwipeTutoHide(tutoShown ? hideTutoAfter : 0f));
 
                 // Disable all cooroutines
                 SmartUnity.Coroutine.PauseCoroutines(coroutineHandle);

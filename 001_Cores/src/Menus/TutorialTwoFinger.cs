@@ -236,13 +236,9 @@ namespace Menus
                 // Tutos
                 if (tutoWanted && DEPRECATEDSingleMonoBehavior<Player>.Instance.StartPlay)
                 {
-                    // Hide tuto
-                    if (tutoShown)
-                    {
-                        // Hides only if the delayed show already ran; otherwise pausing the
-                        // coroutine below stops the hint from ever showing.
-                        SmartUnity.Coroutine.RunCoroutine(HoldTutoHide(hideTutoAfter));
-                    }
+                    // Hide tuto, at once if the delayed show has not run yet: pausing the
+                    // coroutine below stops the hint from ever showing.
+                    SmartUnity.Coroutine.RunCoroutine(HoldTutoHide(tutoShown ? hideTutoAfter : 0f));
 
                     // Disable all cooroutines
                     SmartUnity.Coroutine.PauseCoroutines(coroutineHandle);

@@ -21,8 +21,8 @@ namespace SmartLanguages
         {
             string r = values[_language.Index];
 
-            // Only an empty entry falls back to slot 0's text.
-            if (r != "") return r;
+            // An empty or unset entry falls back to slot 0's text.
+            if (!string.IsNullOrEmpty(r)) return r;
             return values[0];
         }
     }

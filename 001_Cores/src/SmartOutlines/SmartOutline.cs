@@ -20,6 +20,9 @@ namespace SmartOutlines
         public void OnEnable()
         {
             attachedCamera = GetComponent<Camera>();
+            // OnDisable destroys the hidden camera and Start runs only once, so each enable makes
+            // it again.
+            Start();
         }
         
         public void Start()
@@ -39,8 +42,7 @@ namespace SmartOutlines
         {
             if (tempCamera)
             {
-                // The camera is destroyed on disable but only made again in Start, so re-enabling
-                // the component leaves tempCamera null.
+                // The camera is destroyed on disable and made again by OnEnable.
                 DestroyImmediate(tempCamera.gameObject);
             }
             if (outlineMaterial)
@@ -71,13 +73,14 @@ namespace SmartOutlines
                 outlineMaterial = new Material(outlineShader);
             }
 
-            // The outline material gets only the mask as its source; the scene image in source is
-            // not passed to the blit.
+            // The outline material gets the mask as its source and the scene image as _SceneTex.
+            outlineMaterial.SetTexture("_SceneTex", source);
             Graphics.Blit(renderTexture, destination, outlineMaterial);
             
-            // Release frees the GPU memory, but a new RenderTexture object is still made every
-            // frame.
+            // Release frees the GPU memory and the object is destroyed, so none pile up frame
+            // after frame.
             renderTexture.Release();
+            DestroyImmediate(renderTexture);
         }
     }
 }

@@ -27,6 +27,10 @@ namespace Cores.Analytics
         /// </summary>
         private static FirebaseApp firebaseApp;
         private static event Action WhenFirebaseReady;
+        /// <summary>
+        /// Held while the ready flag is read or set, so no event is queued after the replay.
+        /// </summary>
+        private static readonly object firebaseReadyLock = new object();
 
         /// <summary>
         /// Negative means no fullscreen ad has been shown yet this session.
@@ -80,10 +84,13 @@ namespace Cores.Analytics
 
                     // Set before invoking the queue so events raised meanwhile log directly rather
                     // than being added after the replay.
-                    firebaseReady = true;
+                    lock (firebaseReadyLock)
+                    {
+                        firebaseReady = true;
 
-                    if (WhenFirebaseReady != null)
-                        WhenFirebaseReady();
+                        if (WhenFirebaseReady != null)
+                            WhenFirebaseReady();
+                    }
                 }
             });
         }
@@ -101,19 +108,22 @@ namespace Cores.Analytics
 
         static void CheckWhenFirebaseReady(Action _whenReady)
         {
-            // if we know that the firebase is ready, we launch the action
-            if (firebaseReady)
+            lock (firebaseReadyLock)
             {
-                // The lambdas capture their arguments, and values read inside them such as save
-                // totals are taken at the time they run, not when raised.
-                _whenReady();
-            }
-            // we wait the action until the firebase is ready
-            else
-            {
-                // Handlers are never removed, but the event fires only once, from the Start
-                // continuation.
-                WhenFirebaseReady += _whenReady;
+                // if we know that the firebase is ready, we launch the action
+                if (firebaseReady)
+                {
+                    // The lambdas capture their arguments, and values read inside them such as save
+                    // totals are taken at the time they run, not when raised.
+                    _whenReady();
+                }
+                // we wait the action until the firebase is ready
+                else
+                {
+                    // Handlers are never removed, but the event fires only once, from the Start
+                    // continuation.
+                    WhenFirebaseReady += _whenReady;
+                }
             }
         }
 

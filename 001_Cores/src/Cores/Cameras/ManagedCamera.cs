@@ -25,6 +25,7 @@ namespace Cores.Cameras
         /// Starts true so the first GoToMode deactivates every camera not in the requested mode.
         /// </summary>
         protected bool activate = true;
+        private CoroutineHandle deactivateHandle;
 
         // METHODS ABSTRACT
         // ==================================
@@ -35,6 +36,9 @@ namespace Cores.Cameras
         // ==================================
         public void Activate()
         {
+            // A delayed deactivation still pending must not hide the camera once it is back.
+            SmartUnity.Coroutine.KillCoroutines(deactivateHandle);
+
             // Only a real state change runs OnActivate, so repeated calls don't reset the
             // smoothing.
             if(!activate)
@@ -67,7 +71,7 @@ namespace Cores.Cameras
                     {
                         // The delay lets a Cinemachine blend finish before the outgoing camera
                         // disappears.
-                        SmartUnity.Coroutine.RunCoroutine(SetActiveGameObject(gameObject, false, _delay));
+                        deactivateHandle = SmartUnity.Coroutine.RunCoroutine(SetActiveGameObject(gameObject, false, _delay));
                     }
                 }
             }

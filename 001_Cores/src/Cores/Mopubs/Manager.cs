@@ -179,6 +179,7 @@ namespace Cores.Mopubs {
         public static void DestroyBanner() {
             if (bannerLoaded) {
                 MoPubAndroid.DestroyBanner(banner[0]);
+                bannerLoaded = false;
             }
         }
 

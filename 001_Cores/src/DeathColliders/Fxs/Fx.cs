@@ -22,6 +22,7 @@ namespace DeathColliders.Fxs
         protected float timeToDestroy = 5f;
         protected GameObject instancedGameObject = null;
         protected Transform instancedGameObjectTransform = null;
+        private SmartUnity.CoroutineHandle deactivateHandle;
 
         protected abstract void PositionAndRotationGeneration(out Vector3 _position, out Quaternion _rotation);
 
@@ -61,7 +62,9 @@ namespace DeathColliders.Fxs
             instancedGameObject.SetActive(true);
             instancedGameObjectTransform.position = position;
             instancedGameObjectTransform.rotation = rotation;
-            SmartUnity.Coroutine.RunCoroutine(DeactivateDelay(timeToDestroy));
+            // The instance is reused: an earlier hide still pending would cut this effect short.
+            SmartUnity.Coroutine.KillCoroutines(deactivateHandle);
+            deactivateHandle = SmartUnity.Coroutine.RunCoroutine(DeactivateDelay(timeToDestroy));
         }
 
         protected System.Collections.Generic.IEnumerator<float> DeactivateDelay(float _time)

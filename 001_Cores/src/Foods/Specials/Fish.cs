@@ -86,9 +86,8 @@ namespace Foods.Specials
                     if (timeRotation > 0f)
                     {
                         timeRotation -= Time.Delta;
-                        // rotationDirection is set here but not applied. The turn always goes in
-                        // the sign of speedRotation.
-                        m_transform.RotateAround(Vector3.zero, transform.up, speedRotation * Time.Delta * 10f);
+                        // The turn goes the way rotationDirection picked.
+                        m_transform.RotateAround(Vector3.zero, transform.up, rotationDirection * speedRotation * Time.Delta * 10f);
                     }
                     else
                     {

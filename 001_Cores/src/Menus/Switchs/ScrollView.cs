@@ -171,9 +171,11 @@ namespace Menus.Switchs
 					case ScrollTypes.EndDrag:
 						{
 							// Snapping starts only once the fling has slowed to at most 4 units of
-							// content per frame; until then inertia moves freely.
+							// content per frame; until then inertia moves freely. The speed is
+							// spent here, so a frame without a scroll event reads as stopped.
 							if (Mathf.Abs(horizontalSpeedScroll) * contentRectTransform.rect.width <= 4f)
 								scrollType = ScrollTypes.StayOnItem;
+							horizontalSpeedScroll = 0f;
 						}
 						break;
 					case ScrollTypes.StayOnItem:

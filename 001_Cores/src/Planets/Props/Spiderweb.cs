@@ -98,11 +98,10 @@ namespace Planets.Props
                 {
                     Spiderweb spiderweb = spiderwebs[(i + (int)offset) % spiderwebs.Count];
                     Transform spiderwebTransform = spiderweb.transform;
-                    // The camera angle range comes from this web's own camAngle, not the
-                    // candidate's. The box test keeps a web from closing on anything already on
-                    // the collision or food trigger layers.
+                    // The camera angle range is the candidate's own camAngle. The box test keeps a
+                    // web from closing on anything already on the collision or food trigger layers.
                     if (!spiderweb.activated && 
-                        camAngle.Contain(Vector3.Angle(Cores.Cameras.Manager.Camera.transform.forward, spiderwebTransform.position)) && 
+                        spiderweb.camAngle.Contain(Vector3.Angle(Cores.Cameras.Manager.Camera.transform.forward, spiderwebTransform.position)) && 
                         !Physics.CheckBox(
                         spiderwebTransform.TransformPoint(new Vector3(0f, 0.5f, 0f)), new Vector3(0.5f, 0.5f, 1f), spiderwebTransform.rotation, Consts.Layers.CollisionTrigger.Mask | Consts.Layers.FoodTrigger.Mask))
                     {

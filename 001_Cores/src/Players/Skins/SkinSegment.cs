@@ -175,7 +175,7 @@ namespace Players.Skins
                 while (instantiateBodies.Count > player.Size)
                 {
                     Destroy(instantiateBodies[instantiateBodies.Count - 1]);
-                    Destroy(instantiateBodyTransforms[instantiateBodyTransforms.Count - 1]);
+                    Destroy(instantiateBodyTransforms[instantiateBodyTransforms.Count - 1].gameObject);
                     instantiateBodies.RemoveAt(instantiateBodies.Count - 1);
                     instantiateBodyTransforms.RemoveAt(instantiateBodyTransforms.Count - 1);
                 }

@@ -111,6 +111,9 @@ namespace SmartUnity.MenuManagers
             
             OnLoadedEnd();
             OnEventLoadedEnd?.Invoke();
+            // Each loader's end callback answers its own load only, so a later load of this menu
+            // does not call it again.
+            OnEventLoadedEnd = null;
         }
 
         IEnumerator<float> UnloadEnded()

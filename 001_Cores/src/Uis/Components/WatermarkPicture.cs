@@ -22,6 +22,8 @@ namespace Uis.Components
 
         public void Disable()
         {
+            // A fade still running would bring the picture back.
+            KillCoroutines(fadeIn);
             canvasGroup.alpha = 0f;
         }
 
@@ -33,7 +35,7 @@ namespace Uis.Components
         {
             if (_duration > 0f)
             {
-                RunCoroutine(FadeIn(_duration));
+                fadeIn = RunCoroutine(FadeIn(_duration));
             }
             else
             {
@@ -75,6 +77,7 @@ namespace Uis.Components
         #region Private Fields
 
         CanvasGroup canvasGroup = null;
+        SmartUnity.CoroutineHandle fadeIn;
 
         [SerializeField] Text text = null;
         [SerializeField] GameObject polaroidDeath = null;

@@ -35,7 +35,7 @@ namespace Utils.Behaviours {
             // Only recomputes when the width changes.
             if (rectTransform.rect.width != bufferWidth) {
                 bufferWidth = rectTransform.rect.width;
-                if (bufferWidth > switchWidthMin) {
+                if (bufferWidth > switchWidthMax) {
                     rectTransform.pivot = new Vector2(0.5f, 0f);
                     rectTransform.anchoredPosition = new Vector2(0f, 0f);
                 }

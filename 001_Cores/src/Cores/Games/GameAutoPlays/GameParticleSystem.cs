@@ -11,11 +11,13 @@ namespace Cores.Games.GameAutoPlays {
         }
 
         /// <summary>
-        /// Steps the particles by hand with game delta each frame, so they follow game speed and a
-        /// zero delta holds them still.
+        /// Steps the particles by hand with game delta each frame while playing, so they follow game
+        /// speed and a zero delta or a pause holds them still.
         /// </summary>
         public void Update() {
-            particleSystem.Simulate(Time.Delta, true, false);
+            if (play) {
+                particleSystem.Simulate(Time.Delta, true, false);
+            }
         }
 
         protected override void AbstractPlay() {

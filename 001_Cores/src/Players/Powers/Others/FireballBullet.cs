@@ -135,8 +135,8 @@ namespace Players.Powers.Others
                     }
                 }
 
-                // Explodes on timeout even when nothing was hit.
-                if (startAt + maxTime < Time.CurrentPlay)
+                // Explodes on timeout even when nothing was hit, once only.
+                if (state == States.Bullet && startAt + maxTime < Time.CurrentPlay)
                 {
                     Explode();
                 }

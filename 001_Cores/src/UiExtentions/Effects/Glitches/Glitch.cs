@@ -60,6 +60,11 @@ namespace UiExtentions.Effects.Glitches {
 			}
 		}
 
+		public void OnDestroy () {
+			// The material is this component's own, so it goes with it.
+			Destroy(material);
+		}
+
 		public void Update () {
 			if (intervalNextStartAt <= Time.time) {
 
