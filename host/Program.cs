@@ -33,9 +33,9 @@ public static class Program
     public static void Boot()
     {
         string root = Environment.GetEnvironmentVariable("GAME_ROOT") ?? AppContext.BaseDirectory;
-        while (!Directory.Exists(Path.Combine(root, "001_Cores")))
-            root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar)) ?? throw new DirectoryNotFoundException("001_Cores");
-        Engine.ResourcesPath = Path.Combine(root, "001_Cores", "Resources");
+        while (!Directory.Exists(Path.Combine(root, "Resources")))
+            root = Path.GetDirectoryName(root.TrimEnd(Path.DirectorySeparatorChar)) ?? throw new DirectoryNotFoundException("Resources");
+        Engine.ResourcesPath = Path.Combine(root, "Resources");
         Engine.SceneLoading = Fill;
 
         Engine.RunInitializeHooks(RuntimeInitializeLoadType.BeforeSceneLoad, game);
