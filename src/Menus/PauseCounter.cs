@@ -1,0 +1,9 @@
+using SmartUnity.MenuManagers;
+
+namespace Menus
+{
+    public class PauseCounter : Menu<PauseCounter>
+    {
+
+    }
+}
