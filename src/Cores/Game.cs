@@ -190,7 +190,7 @@ namespace Cores
                 SmartCameraShake.Play(shakeReborn);
                 LevelUpParticle.Play();
                 //Reset size
-                DEPRECATEDSingleMonoBehavior<Player>.Instance.SetSize(playerSizeStart);
+                Player.Instance.SetSize(playerSizeStart);
                 return true;
             }
             return false;
@@ -247,7 +247,7 @@ namespace Cores
         public void Awake()
         {
             base.Awake();
-            core = DEPRECATEDSingleton<Core>.Instance;
+            core = Core.Instance;
         }
 
         #region UPDATE
@@ -375,7 +375,7 @@ namespace Cores
             Confetti.SetColors(core.CurrentUniverse.UniversData.ConfettiColorPrimary, core.CurrentUniverse.UniversData.ConfettiColorSecondary);
             LevelUpParticle.SetColors(core.CurrentUniverse.UniversData.LevelUpColorPrimary, core.CurrentUniverse.UniversData.LevelUpColorSecondary);
 
-            Cameras.Manager.Set(DEPRECATEDSingleMonoBehavior<Player>.Instance, core.CurrentUniverse);
+            Cameras.Manager.Set(Player.Instance, core.CurrentUniverse);
             Cameras.Manager.GoToMode(Cameras.Manager.Modes.Game, 0f);
 
             Foods.Manager.GenerateFoodAtStart();
@@ -395,7 +395,7 @@ namespace Cores
 
             coinAtStart = Saves.Manager.SaveUser.Coin;
 
-            DEPRECATEDSingleMonoBehavior<Player>.Instance.GameStart();
+            Player.Instance.GameStart();
             Ambient.GameStart();
 
             Cameras.Manager.GoToMode(Cameras.Manager.Modes.Game, 0.5f);
@@ -614,7 +614,7 @@ namespace Cores
                 }
 
                 //Egg eated ?
-                if (DEPRECATEDSingleMonoBehavior<Player>.Instance.EggEated)
+                if (Player.Instance.EggEated)
                 {
                     //Open Egg
                     MenuManagers.Menu<OpenEgg>.Loader.Start();
@@ -798,7 +798,7 @@ namespace Cores
 
             stackRewindGame = new TaskQueue();
 
-            Player player = DEPRECATEDSingleMonoBehavior<Player>.Instance;
+            Player player = Player.Instance;
 
             Cameras.Manager.GoToMode(Cameras.Manager.Modes.Game, 1f);
             Cores.Cameras.Rewind.StartAudio();
@@ -862,7 +862,7 @@ namespace Cores
             Saves.Manager.SaveUser.IncrementCoin(score * (bonusMultiplicator ? 2 : 1));
             Saves.Manager.SaveUser.IncrementNumberGame();
 
-            if (DEPRECATEDSingleMonoBehavior<Player>.Instance.EggEated)
+            if (Player.Instance.EggEated)
             {
                 Saves.Manager.SaveUser.SetLastEgg();
             }
@@ -885,7 +885,7 @@ namespace Cores
 
             #region Analytics
             Analytics.Manager.EventLevelEnd(core.CurrentUniverse.UniversData.name, score);
-            Analytics.Manager.EventGameOver(score, DEPRECATEDSingleMonoBehavior<Player>.Instance.EggEatedCoin, Mathf.RoundToInt(time), core.CurrentUniverse.UniversData.name, !rewindAvailable, bonusMultiplicator, 0);
+            Analytics.Manager.EventGameOver(score, Player.Instance.EggEatedCoin, Mathf.RoundToInt(time), core.CurrentUniverse.UniversData.name, !rewindAvailable, bonusMultiplicator, 0);
             #endregion Analytics
         }
 
@@ -931,7 +931,7 @@ namespace Cores
                     MenuManagers.Menu<RatingApp>.Unloader.NoAnimation().AtEnd(_task.Condition()).Start();
                 }
 
-                DEPRECATEDSingleMonoBehavior<Player>.Instance.GameReset();
+                Player.Instance.GameReset();
                 // The universe unload and ResetGameVariables happen in the same step; the reload
                 // next step then calls IdleGame on clean state.
                 core.UnloadCurrentUniverse(_task.Condition());
@@ -948,7 +948,7 @@ namespace Cores
 
             queue.AddTask(() =>
             {
-                DEPRECATEDSingleton<Game>.Instance.IdleGame();
+                Game.Instance.IdleGame();
             });
 
             queue.Ended += () =>
@@ -1009,7 +1009,7 @@ namespace Cores
                     MenuManagers.Menu<RatingApp>.Unloader.NoAnimation().AtEnd(_task.Condition()).Start();
                 }
 
-                DEPRECATEDSingleMonoBehavior<Player>.Instance.GameReset();
+                Player.Instance.GameReset();
                 core.UnloadCurrentUniverse(_task.Condition());
 
                 Cameras.Manager.GoToMode(Cameras.Manager.Modes.Game, 0f);
@@ -1161,7 +1161,7 @@ namespace Cores
         {
             // The share of unlocked universes against 23 sets the range: none unlocked gives
             // 10..30 coins, 23 gives 50..500.
-            float percent = DEPRECATEDSingleton<Core>.Instance.UniverseList.ListUnlocked.Count / 23f;
+            float percent = Core.Instance.UniverseList.ListUnlocked.Count / 23f;
             
             float MinIn = Mathf.Lerp(10f, 50f, percent), minOut = Mathf.Lerp(30f, 500f, percent);
 

@@ -46,7 +46,7 @@ namespace Menus
                         // Unlocks are computed from the balance before the 100 coins are added, so
                         // the range covers exactly this reward. A positive result is the unlocked
                         // universe index.
-                        int _newUnlockWithDiamond = DEPRECATEDSingleton<Cores.Game>.Instance.UnlockWithCoin(Cores.Saves.Manager.SaveUser.Coin, Cores.Saves.Manager.SaveUser.Coin + 100);
+                        int _newUnlockWithDiamond = Cores.Game.Instance.UnlockWithCoin(Cores.Saves.Manager.SaveUser.Coin, Cores.Saves.Manager.SaveUser.Coin + 100);
 
                         TaskQueue _display = new TaskQueue();
                         _display.AddWait(0.1f);
@@ -68,7 +68,7 @@ namespace Menus
                             _display.AddTask(delegate
                             {
                                 Death.GoToModeTapToDiscover();
-                                Universes.Data _univers = DEPRECATEDSingleton<Core>.Instance.UniverseList.List[_newUnlockWithDiamond];
+                                Universes.Data _univers = Core.Instance.UniverseList.List[_newUnlockWithDiamond];
                                 if (_univers != null)
                                 {
                                     BonusUniverseUnlocked.Loader.AtInit(delegate { BonusUniverseUnlocked.Initialize(_univers); }).Start();

@@ -49,11 +49,11 @@ namespace Menus
                         // universe.
                         Cores.Saves.Manager.SaveUniverse.SetLastUniversePlayed(universeData.Title);
                         Cores.Saves.Manager.SaveUniverse.Save();
-                        DEPRECATEDSingleton<Cores.Game>.Instance.ResetGameReplay(delegate
+                        Cores.Game.Instance.ResetGameReplay(delegate
                             {
                                 // The multiplier is set after the reset completes, so the reset
                                 // cannot clear it.
-                                DEPRECATEDSingleton<Cores.Game>.Instance.SetBonusMultiplicator();
+                                Cores.Game.Instance.SetBonusMultiplicator();
                                 EventSystemManager.EnableClick();
                             });
                     }

@@ -55,11 +55,11 @@ namespace Menus
             {
                 if (tapToDiscover)
                 {
-                    DEPRECATEDSingleton<Cores.Game>.Instance.ResetGameGoHome(_callback);
+                    Cores.Game.Instance.ResetGameGoHome(_callback);
                 }
                 else
                 {
-                    DEPRECATEDSingleton<Cores.Game>.Instance.ResetGameReplay(_callback);
+                    Cores.Game.Instance.ResetGameReplay(_callback);
                 }
             }, clickDelay: 0.2f);
         }
@@ -68,7 +68,7 @@ namespace Menus
         {
             EventSystemManager.Click(delegate (System.Action _callback)
             {
-                DEPRECATEDSingleton<Cores.Game>.Instance.ResetGameGoHome(_callback);
+                Cores.Game.Instance.ResetGameGoHome(_callback);
             }, clickDelay: 0.2f);
         }
         /// <summary> <see cref="Menu{T}"/> <see cref="Death"/> <see cref="ButtonLeaderboard"/> shows the leaderboard of the current universe, signing in and reporting the score first if needed. </summary>
@@ -78,7 +78,7 @@ namespace Menus
             {
                 if (Cores.Socials.Manager.IsSignedIn)
                 {
-                    Cores.Socials.Manager.ShowLeaderboard(DEPRECATEDSingleton<Core>.Instance.CurrentUniverse.UniversData.Leaderboard);
+                    Cores.Socials.Manager.ShowLeaderboard(Core.Instance.CurrentUniverse.UniversData.Leaderboard);
                     _callback();
                 }
                 else
@@ -90,8 +90,8 @@ namespace Menus
                         {
                             if (_success)
                             {
-                                Cores.Socials.Manager.ReportScore(DEPRECATEDSingleton<Core>.Instance.CurrentUniverse.UniversData.Leaderboard, DEPRECATEDSingleton<Cores.Game>.Instance.Score);
-                                Cores.Socials.Manager.ShowLeaderboard(DEPRECATEDSingleton<Core>.Instance.CurrentUniverse.UniversData.Leaderboard);
+                                Cores.Socials.Manager.ReportScore(Core.Instance.CurrentUniverse.UniversData.Leaderboard, Cores.Game.Instance.Score);
+                                Cores.Socials.Manager.ShowLeaderboard(Core.Instance.CurrentUniverse.UniversData.Leaderboard);
                             }
                         });
                     _callback();
@@ -100,7 +100,7 @@ namespace Menus
         }
         private void DisplayLeaderboardMenu(System.Action _callback)
         {
-            Leaderboard.Loader.AtInit(delegate { Leaderboard.Initialize(DEPRECATEDSingleton<Core>.Instance.CurrentUniverse.UniversData); }).AtEnd(_callback).Start();
+            Leaderboard.Loader.AtInit(delegate { Leaderboard.Initialize(Core.Instance.CurrentUniverse.UniversData); }).AtEnd(_callback).Start();
         }
         #endregion Button
     }

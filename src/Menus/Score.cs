@@ -70,8 +70,8 @@ namespace Menus
         {
             base.Awake();
 
-            game = DEPRECATEDSingleton<Cores.Game>.Instance;
-            core = DEPRECATEDSingleton<Cores.Core>.Instance;
+            game = Cores.Game.Instance;
+            core = Cores.Core.Instance;
 
             bonusMultiplicatorIcon.SetActive(false);
         }

@@ -68,7 +68,7 @@ namespace Menus
 
             // Cached here so Start, which runs after Awake, can read the universe list and the
             // last played universe number.
-            core = DEPRECATEDSingleton<Core>.Instance;
+            core = Core.Instance;
         }
 
         /// Start this instance.
@@ -361,7 +361,7 @@ namespace Menus
                         {
                             // Runs only once the universe load from part one has reached its
                             // condition.
-                            DEPRECATEDSingleton<Cores.Game>.Instance.IdleGame();
+                            Cores.Game.Instance.IdleGame();
 
                             // On end unload
                             Unloader.AtEnd(_task.Condition()).Start();

@@ -94,7 +94,7 @@ namespace Menus
             }
 
             // Tutos
-            if (tutoWanted && DEPRECATEDSingleMonoBehavior<Player>.Instance.StartPlay)
+            if (tutoWanted && Player.Instance.StartPlay)
             {
                 // Hide tuto, at once if the delayed show has not run yet: pausing the coroutine
                 // below stops it from showing at all.

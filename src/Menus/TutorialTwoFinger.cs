@@ -234,7 +234,7 @@ namespace Menus
             else
             {
                 // Tutos
-                if (tutoWanted && DEPRECATEDSingleMonoBehavior<Player>.Instance.StartPlay)
+                if (tutoWanted && Player.Instance.StartPlay)
                 {
                     // Hide tuto, at once if the delayed show has not run yet: pausing the
                     // coroutine below stops the hint from ever showing.

@@ -33,7 +33,7 @@ namespace Players
         public void Start()
         {
             universe = Universe.Instance;
-            player = DEPRECATEDSingleMonoBehavior<Player>.Instance;
+            player = Player.Instance;
         }
 
         public virtual void Reset()

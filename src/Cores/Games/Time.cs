@@ -90,7 +90,7 @@ namespace Cores.Games {
         }
 
         public void Awake() {
-            game = SmartUnity.DEPRECATEDSingleton<Game>.Instance;
+            game = Game.Instance;
         }
 
         public void Update() {

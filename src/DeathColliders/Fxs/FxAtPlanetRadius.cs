@@ -19,7 +19,7 @@ namespace DeathColliders.Fxs
         {
             // Normalizing keeps only the direction. A zero sum would give a zero vector and place
             // the effect at the origin.
-            _position = (deathCollider.SnakeColliderCenter + deathCollider.Snake.transform.TransformVector(positionSnakeBuffer)).normalized * (radiusBuffer + SmartUnity.DEPRECATEDSingleMonoBehavior<Universe>.Instance.PlanetRadius);
+            _position = (deathCollider.SnakeColliderCenter + deathCollider.Snake.transform.TransformVector(positionSnakeBuffer)).normalized * (radiusBuffer + Universe.Instance.PlanetRadius);
             _rotation = Quaternion.FromToRotation(Vector3.up, _position);
         }
     }

@@ -50,7 +50,7 @@ namespace Foods.Specials
         }
         public void Start()
         {
-            float planetRadius = SmartUnity.DEPRECATEDSingleMonoBehavior<Universe>.Instance.PlanetRadius;
+            float planetRadius = Universe.Instance.PlanetRadius;
             // Converts the forward step length into an arc angle on the planet. Example: a step of
             // 5 on radius 5 gives 45°.
             angleMove = Mathf.Atan(factorMove / planetRadius) * Mathf.Rad2Deg;

@@ -20,7 +20,7 @@ namespace Menus.Creditss
 
 			// Picks the logo variant set by the current world; any other value leaves the image's
 			// sprite unchanged.
-			switch(DEPRECATEDSingleton<Core>.Instance.CurrentUniverse.UniversData.UiUnityLogo)
+			switch(Core.Instance.CurrentUniverse.UniversData.UiUnityLogo)
 			{
 				case Universes.Universe.UnityLogoType.Light:
 					image.sprite = unityLogoLight;

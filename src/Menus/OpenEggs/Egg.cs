@@ -63,7 +63,7 @@ namespace Menus.OpenEggs
 		public void Awake()
 		{
 			animator = GetComponent<Animator>();
-			core = DEPRECATEDSingleton<Core>.Instance;
+			core = Core.Instance;
 
 			audioGameObject.SetActive(Manager.SaveSetting.SoundEnabled);
 		}

@@ -32,7 +32,7 @@ namespace Planets.Props
 
         public void Awake()
         {
-            game = DEPRECATEDSingleton<Game>.Instance;
+            game = Game.Instance;
 
             m_transform = this.transform;
 

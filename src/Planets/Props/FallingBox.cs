@@ -49,7 +49,7 @@ namespace Planets.Props
         {
             fallingBoxes.AddIfNotContains(this);
 
-            game = DEPRECATEDSingleton<Game>.Instance;
+            game = Game.Instance;
 
             boxTransform = box.transform;
             localPositionBuffer = boxTransform.localPosition;

@@ -35,7 +35,7 @@ namespace Planets.Props
         public void Awake()
         {
             if (game == null)
-                game = DEPRECATEDSingleton<Game>.Instance;
+                game = Game.Instance;
         }
 
         private static int frameUpdate = -1;

@@ -12,7 +12,7 @@ namespace Players.PlayerComponents
 
         public void Awake()
         {
-            manager = SmartUnity.DEPRECATEDSingleton<Manager>.Instance;
+            manager = Manager.Instance;
         }
 
         public void Start()

@@ -15,7 +15,7 @@ namespace Utils.Behaviours
 
         public void Start()
         {
-            player = DEPRECATEDSingleMonoBehavior<Player>.Instance;
+            player = Player.Instance;
             // Without a Player instance the component disables itself and Update never runs.
             if (!player)
             {

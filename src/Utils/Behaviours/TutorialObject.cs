@@ -28,7 +28,7 @@ namespace Utils.Behaviours {
         private float             updateEachRemining;
 
         public void Awake() {
-            game = DEPRECATEDSingleton<Cores.Game>.Instance;
+            game = Cores.Game.Instance;
         }
 
         public void Start() {

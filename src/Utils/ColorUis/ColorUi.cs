@@ -1,7 +1,6 @@
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using static SmartUnity.DEPRECATEDSingleton<Utils.ColorUis.Manager>;
 
 
 namespace Utils.ColorUis
@@ -26,7 +25,7 @@ namespace Utils.ColorUis
 
 		public void Start()
 		{
-			manager = Instance;
+			manager = Manager.Instance;
 
 			spriteRenderers = GetComponents<SpriteRenderer>();
 			graphics = GetComponents<Graphic>();

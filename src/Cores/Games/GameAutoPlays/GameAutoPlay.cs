@@ -13,7 +13,7 @@ namespace Cores.Games.GameAutoPlays {
         protected bool play;
 
         public void Awake() {
-            manager = DEPRECATEDSingleton<Manager>.Instance;
+            manager = Manager.Instance;
         }
 
         public void Start() {

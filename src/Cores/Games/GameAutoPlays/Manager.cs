@@ -24,7 +24,7 @@ namespace Cores.Games.GameAutoPlays {
         }
 
         public void Start() {
-            game = DEPRECATEDSingleton<Game>.Instance;
+            game = Game.Instance;
         }
 
         /// <summary>

@@ -86,7 +86,7 @@ namespace Players.Powers.Others
 
         public void Awake()
         {
-            game = DEPRECATEDSingleton<Game>.Instance;
+            game = Game.Instance;
 
             if (audioClip)
             {
@@ -98,7 +98,7 @@ namespace Players.Powers.Others
 
         public void Start()
         {
-            universe = DEPRECATEDSingleMonoBehavior<Universe>.Instance;
+            universe = Universe.Instance;
         }
 
         public void Update()
