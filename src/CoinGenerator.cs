@@ -21,13 +21,13 @@ public class CoinGenerator : MonoBehaviour
             nextGenerate = generateEach;
             coinGenerated++;
 
-            GameObject o = Instantiate( coin );
-            o.SetActive( true );
-            o.transform.SetParent( transform );
+            GameObject newCoin = Instantiate( coin );
+            newCoin.SetActive( true );
+            newCoin.transform.SetParent( transform );
             // Random point within radiusGeneration of this object; with 0.5, at most 0.5 units
             // away.
-            o.transform.position = transform.position + Random.insideUnitSphere * radiusGeneration;
-            o.transform.rotation = Random.rotation;
+            newCoin.transform.position = transform.position + Random.insideUnitSphere * radiusGeneration;
+            newCoin.transform.rotation = Random.rotation;
         } 
         
     }

@@ -1163,9 +1163,9 @@ namespace Cores
             // 10..30 coins, 23 gives 50..500.
             float percent = Core.Instance.UniverseList.ListUnlocked.Count / 23f;
             
-            float MinIn = Mathf.Lerp(10f, 50f, percent), minOut = Mathf.Lerp(30f, 500f, percent);
+            float min = Mathf.Lerp(10f, 50f, percent), max = Mathf.Lerp(30f, 500f, percent);
 
-            float value = UnityEngine.Random.Range(MinIn, minOut);
+            float value = UnityEngine.Random.Range(min, max);
 
             // Values under 100 round to tens, larger ones to 25s, so 237 becomes 225.
             if (value < 100)

@@ -46,7 +46,7 @@ namespace Menus
                         // Unlocks are computed from the balance before the 100 coins are added, so
                         // the range covers exactly this reward. A positive result is the unlocked
                         // universe index.
-                        int _newUnlockWithDiamond = Cores.Game.Instance.UnlockWithCoin(Cores.Saves.Manager.SaveUser.Coin, Cores.Saves.Manager.SaveUser.Coin + 100);
+                        int _newUnlockWithCoin = Cores.Game.Instance.UnlockWithCoin(Cores.Saves.Manager.SaveUser.Coin, Cores.Saves.Manager.SaveUser.Coin + 100);
 
                         TaskQueue _display = new TaskQueue();
                         _display.AddWait(0.1f);
@@ -60,7 +60,7 @@ namespace Menus
                             autoUnloadCoroutineHandle = Coroutine.RunCoroutine(AutoUnload(1.5f));
                             EventSystemManager.EnableClick();
                         });
-                        if (_newUnlockWithDiamond > 0)
+                        if (_newUnlockWithCoin > 0)
                         {
                             // Waits for the 1.5 s auto-unload before switching the death screen
                             // and showing the unlock.
@@ -68,7 +68,7 @@ namespace Menus
                             _display.AddTask(delegate
                             {
                                 Death.GoToModeTapToDiscover();
-                                Universes.Data _univers = Core.Instance.UniverseList.List[_newUnlockWithDiamond];
+                                Universes.Data _univers = Core.Instance.UniverseList.List[_newUnlockWithCoin];
                                 if (_univers != null)
                                 {
                                     BonusUniverseUnlocked.Loader.AtInit(delegate { BonusUniverseUnlocked.Initialize(_univers); }).Start();

@@ -63,23 +63,23 @@ namespace Menus
              };
 
             string[] vowels = { "a", "e", "i", "o", "u", "ae", "y" };
-            string Name = "";
+            string generatedName = "";
 
-            Name += consonants.RandomItem();
-            Name += vowels.RandomItem();
+            generatedName += consonants.RandomItem();
+            generatedName += vowels.RandomItem();
 
             // Starts at 1 because the first syllable is added above.
             for (int i = 1; i < syllableCount; i++)
             {
-                Name += consonants.RandomItem();
-                Name += vowels.RandomItem();
+                generatedName += consonants.RandomItem();
+                generatedName += vowels.RandomItem();
             }
 
             // Only the first letter is upper-cased. A "sh" or "zh" start becomes "Sh" or "Zh".
-            char firstChar = Name.First();
-            Name = firstChar.ToString().ToUpper() + Name.Substring(1);
+            char firstChar = generatedName.First();
+            generatedName = firstChar.ToString().ToUpper() + generatedName.Substring(1);
 
-            return Name;
+            return generatedName;
         }
 
         #region Callback

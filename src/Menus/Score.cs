@@ -278,13 +278,13 @@ namespace Menus
             scoreGroupRectTransform.anchoredPosition = new Vector2(b_scoreStartPosition.x, b_scoreStartPosition.y + move);
         }
 
-        public static void SpeedUpShow(int _num)
+        public static void SpeedUpShow(int _foodLeft)
         {
             if (!instanceTyped)
                 return;
 
             instanceTyped.animator.SetBool("SpeedUp", true);
-            instanceTyped.animator.SetInteger("SpeedUpNumber", _num);
+            instanceTyped.animator.SetInteger("SpeedUpNumber", _foodLeft);
         }
 
         public static void SpeedUpReach()

@@ -326,7 +326,7 @@ namespace Menus
                 // Select the item
                 if (scrollView.ItemSelected.Data.Unlocked)
                 {
-                    var api = new TaskQueue();
+                    var taskQueue = new TaskQueue();
 
                     // Stop ambient on shop
                     Ambient.GameStop(0.5f);
@@ -344,7 +344,7 @@ namespace Menus
                     scrollRect.enabled = false;
 
                     // Part one
-                    api.AddTaskCondition((_task) =>
+                    taskQueue.AddTaskCondition((_task) =>
                         {
                             // Load and unload scenes
                             core.LoadUniverseDefault(dataToLoad, _task.Condition(), true);
@@ -357,7 +357,7 @@ namespace Menus
                         });
 
                     // Part two
-                    api.AddTaskCondition((_task) =>
+                    taskQueue.AddTaskCondition((_task) =>
                         {
                             // Runs only once the universe load from part one has reached its
                             // condition.
@@ -368,13 +368,13 @@ namespace Menus
                         });
 
                     // On end
-                    api.Ended += () =>
+                    taskQueue.Ended += () =>
                     {
                         // The click is released only after the menu has fully unloaded.
                         _callback();
                     };
 
-                    api.Start();
+                    taskQueue.Start();
                 }
                 // Buy a world
                 else
@@ -426,9 +426,9 @@ namespace Menus
             EventSystemManager.Click((_callback) =>
             {
                 // Change menu
-                var api = new TaskQueue();
+                var taskQueue = new TaskQueue();
 
-                api.AddTaskCondition((_task) =>
+                taskQueue.AddTaskCondition((_task) =>
                 {
                     Menu<PowerHelp>.Loader.AtInit(() =>
                     {
@@ -439,12 +439,12 @@ namespace Menus
                 });
 
                 // On end
-                api.Ended += () =>
+                taskQueue.Ended += () =>
                 {
                     _callback();
                 };
 
-                api.Start();
+                taskQueue.Start();
             }, 0.2f);
         }
 
@@ -460,9 +460,9 @@ namespace Menus
             EventSystemManager.Click((_callback) =>
             {
                 // Change menu
-                var api = new TaskQueue();
+                var taskQueue = new TaskQueue();
 
-                api.AddTaskCondition((_task) =>
+                taskQueue.AddTaskCondition((_task) =>
                {
                    // The queue ends, and the click is released, only once the settings menu has
                    // finished loading.
@@ -470,12 +470,12 @@ namespace Menus
                });
 
                 // On end
-                api.Ended += () =>
+                taskQueue.Ended += () =>
                 {
                     _callback();
                 };
 
-                api.Start();
+                taskQueue.Start();
             }, 0.2f);
         }
 

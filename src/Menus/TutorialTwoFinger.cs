@@ -100,17 +100,17 @@ namespace Menus
             // Tuto start first
             if (firstTuto)
             {
-                var api = new TaskQueue();
-                api.AddWait(0.5f);
+                var taskQueue = new TaskQueue();
+                taskQueue.AddWait(0.5f);
 
-                api.AddTask(() =>
+                taskQueue.AddTask(() =>
                 {
                     state = States.Left;
                     leftBubble.gameObject.SetActive(true);
                     AnimBubble(leftBubble, 0, 1, 0.25f);
                 });
 
-                api.Start();
+                taskQueue.Start();
             }
             // Check if need to display hold tuto
             else
@@ -155,9 +155,9 @@ namespace Menus
                                 state = States.LeftValidate;
                                 AnimBubble(leftBubble, 1, 0, 0.25f);
 
-                                var api = new TaskQueue();
-                                api.AddWait(1f);
-                                api.AddTask(() =>
+                                var taskQueue = new TaskQueue();
+                                taskQueue.AddWait(1f);
+                                taskQueue.AddTask(() =>
                                 {
                                     state = States.Right;
                                     rightBubble.gameObject.SetActive(true);
@@ -168,7 +168,7 @@ namespace Menus
                                     controlHoldCurrent = 0;
                                 });
 
-                                api.Start();
+                                taskQueue.Start();
                             }
                         }
                         else
@@ -188,29 +188,29 @@ namespace Menus
                                 state = States.RightValidate;
                                 AnimBubble(rightBubble, 1, 0, 0.25f);
 
-                                var api = new TaskQueue();
-                                api.AddWait(0.5f);
-                                api.AddTask(() =>
+                                var taskQueue = new TaskQueue();
+                                taskQueue.AddWait(0.5f);
+                                taskQueue.AddTask(() =>
                                 {
                                     goodJobBubble.gameObject.SetActive(true);
                                     AnimBubble(goodJobBubble, 0, 1, 0.25f);
                                 });
-                                api.AddWait(1.5f);
-                                api.AddTask(() =>
+                                taskQueue.AddWait(1.5f);
+                                taskQueue.AddTask(() =>
                                 {
                                     AnimBubble(goodJobBubble, 1, 0, 0.25f);
                                     // Set as the fade-out begins; HoldTutoHide then runs two
                                     // seconds later.
                                     state = States.End;                                    
                                 });
-                                api.AddWait(2f);
-                                api.AddTask(() =>
+                                taskQueue.AddWait(2f);
+                                taskQueue.AddTask(() =>
                                 {
                                     // Hide tuto
                                     SmartUnity.Coroutine.RunCoroutine(HoldTutoHide(hideTutoAfter));
                                 });
 
-                                api.Start();
+                                taskQueue.Start();
                             }
                         }
                         else

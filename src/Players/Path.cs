@@ -154,21 +154,21 @@ namespace Players
         public List<Vector3> GetPointsSize(List<float> _size, bool _sorted = true)
         {
             List<Vector3> positions = new List<Vector3>();
-            int sizeCount = 0;
-            int size = _size.Count;
+            int sizeIndex = 0;
+            int sizeCount = _size.Count;
             int pointsCount = points.Count;
             if (!_sorted)
                 _size.Sort();
 
-            while (size > sizeCount)
+            while (sizeCount > sizeIndex)
             {
                 // Distances inside the gap between pointCurrent and the last stored point are
                 // interpolated straight across that gap.
-                if (pointCurrent.magnitudeWithPrevious > _size[sizeCount])
+                if (pointCurrent.magnitudeWithPrevious > _size[sizeIndex])
                 {
-                    positions.Add(OptimizedLerp(pointCurrent.position, points[pointsCount - 1].position, _size[sizeCount] / pointCurrent.magnitudeWithPrevious));
-                    sizeCount++;
-                    if (sizeCount >= size)
+                    positions.Add(OptimizedLerp(pointCurrent.position, points[pointsCount - 1].position, _size[sizeIndex] / pointCurrent.magnitudeWithPrevious));
+                    sizeIndex++;
+                    if (sizeIndex >= sizeCount)
                         break;
                 }
                 else
@@ -181,12 +181,12 @@ namespace Players
                         _magnitude += _point.magnitudeWithPrevious;
                         // A while loop, so several requested distances can land on one segment
                         // before moving further back.
-                        while (_magnitude > _size[sizeCount])
+                        while (_magnitude > _size[sizeIndex])
                         {
-                            float factor = (_size[sizeCount] - _magnitudeWithPrevious) / (_magnitude - _magnitudeWithPrevious);
+                            float factor = (_size[sizeIndex] - _magnitudeWithPrevious) / (_magnitude - _magnitudeWithPrevious);
                             positions.Add(OptimizedLerp(_point.position, points[i - 1].position, factor));
-                            sizeCount++;
-                            if (sizeCount >= size)
+                            sizeIndex++;
+                            if (sizeIndex >= sizeCount)
                                 return positions;
                         }
                         _magnitudeWithPrevious = _magnitude;

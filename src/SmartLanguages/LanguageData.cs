@@ -19,10 +19,10 @@ namespace SmartLanguages
 
         public string GetInLanguage(Language _language)
         {
-            string r = values[_language.Index];
+            string text = values[_language.Index];
 
             // An empty or unset entry falls back to slot 0's text.
-            if (!string.IsNullOrEmpty(r)) return r;
+            if (!string.IsNullOrEmpty(text)) return text;
             return values[0];
         }
     }

@@ -47,15 +47,15 @@ namespace SmartLanguages
         {
             get
             {
-                var r = new List<Dropdown.OptionData>();
+                var options = new List<Dropdown.OptionData>();
 
                 foreach (var language in List)
                 {
                     if (!language.Enabled) continue;
-                    r.Add(new Dropdown.OptionData(language.Name));
+                    options.Add(new Dropdown.OptionData(language.Name));
                 }
 
-                return r;
+                return options;
             }
         }
     }

@@ -67,13 +67,13 @@ namespace SmartScreenShots
             byte[] bytes = transparent ? texture.EncodeToPNG() : texture.EncodeToJPG();
 
             // An empty path writes to the working directory, without a leading slash.
-            string pth = screenshotPath + (screenshotPath == "" ? "" : "/") + screenshotName + (transparent ? ".png" : ".jpg");
+            string path = screenshotPath + (screenshotPath == "" ? "" : "/") + screenshotName + (transparent ? ".png" : ".jpg");
             
-            File.WriteAllBytes(pth, bytes);
+            File.WriteAllBytes(path, bytes);
             
-            callbackGrabPath?.Invoke(pth);
+            callbackGrabPath?.Invoke(path);
             callbackGrabTexture?.Invoke(texture);
-            callbackGrabPathTexture?.Invoke(pth, texture);
+            callbackGrabPathTexture?.Invoke(path, texture);
             
             if (autoDestroyTexture)
             {

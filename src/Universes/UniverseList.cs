@@ -38,14 +38,14 @@ namespace Universes
         {
             get
             {
-                List<Data> list = new List<Data>();
+                List<Data> listUnlockable = new List<Data>();
                 int listUnlockedCount = listUnlocked.Count;
 
                 foreach (Data dataLocked in listLocked)
                     if (dataLocked.UnlockAfter <= listUnlockedCount)
-                        list.Add(dataLocked);
+                        listUnlockable.Add(dataLocked);
 
-                return list;
+                return listUnlockable;
             }
         }
 

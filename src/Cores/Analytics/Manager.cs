@@ -101,9 +101,9 @@ namespace Cores.Analytics
 
         // PRIVATE METHODS
         // ====================================
-        static string BoolToYesNo(bool _this)
+        static string BoolToYesNo(bool _value)
         {
-            return _this ? "Yes" : "No";
+            return _value ? "Yes" : "No";
         }
 
         static void CheckWhenFirebaseReady(Action _whenReady)

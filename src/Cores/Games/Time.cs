@@ -126,9 +126,9 @@ namespace Cores.Games {
                 case Game.States.Run:
                     // Runs from 1 down to 0 across the fade. If the duration is zero the result is
                     // infinite or NaN, so speed takes the target at once.
-                    float tSub = 1f - (UnityEngine.Time.time - speedFadeTimeStart)/speedFadeDuration;
-                    if(tSub > 0){
-                        speed = Mathf.Lerp(speedDesired, speedFadeStart, tSub);
+                    float fadeRemaining = 1f - (UnityEngine.Time.time - speedFadeTimeStart)/speedFadeDuration;
+                    if(fadeRemaining > 0){
+                        speed = Mathf.Lerp(speedDesired, speedFadeStart, fadeRemaining);
                     }else{
                         speed = speedDesired;
                     }

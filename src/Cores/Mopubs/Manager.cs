@@ -438,7 +438,7 @@ namespace Cores.Mopubs {
             RewardedShown = null;
         }
         
-        private void OnRewardedReceivedRewardEvent(string adUnitId, string arg2, float arg3) {
+        private void OnRewardedReceivedRewardEvent(string adUnitId, string label, float amount) {
             if(RewardedShown != null){
                 RewardedShown(true);
             }

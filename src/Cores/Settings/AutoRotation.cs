@@ -34,9 +34,9 @@ namespace Cores.Settings
 		private static bool DeviceAutoRotationIsOn()
 		{
 			// This uses Android Java interop, so it only works on Android builds.
-			using (AndroidJavaClass up = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+			using (AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
 			{
-				AndroidJavaObject currentActivity = up.GetStatic<AndroidJavaObject>("currentActivity");
+				AndroidJavaObject currentActivity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 				object[] args = new object[2] { currentActivity.Call<AndroidJavaObject>("getContentResolver"), "accelerometer_rotation" };
 				// Android stores accelerometer_rotation as 1 when auto-rotate is on.
 				return new AndroidJavaClass("android.provider.Settings$System").CallStatic<int>("getInt", args) == 1;

@@ -69,15 +69,15 @@ namespace Cores.Settings
 		{
 			get
 			{
-				List<Dropdown.OptionData> ops = new List<Dropdown.OptionData>();
+				List<Dropdown.OptionData> options = new List<Dropdown.OptionData>();
 				// Options come from the enum names in declaration order, so the indexes line up
 				// with SetExtraMargin and SetBackgroundType.
-				foreach (string s in Enum.GetNames(typeof(ExtraMarginTypes)))
+				foreach (string name in Enum.GetNames(typeof(ExtraMarginTypes)))
 				{
-					ops.Add(new Dropdown.OptionData(s));
+					options.Add(new Dropdown.OptionData(name));
 				}
 
-				return ops;
+				return options;
 			}
 		}
 
@@ -98,13 +98,13 @@ namespace Cores.Settings
 		{
 			get
 			{
-				List<Dropdown.OptionData> ops = new List<Dropdown.OptionData>();
-				foreach (string s in Enum.GetNames(typeof(CaptureColorTypes)))
+				List<Dropdown.OptionData> options = new List<Dropdown.OptionData>();
+				foreach (string name in Enum.GetNames(typeof(CaptureColorTypes)))
 				{
-					ops.Add(new Dropdown.OptionData(s));
+					options.Add(new Dropdown.OptionData(name));
 				}
 
-				return ops;
+				return options;
 			}
 		}
 

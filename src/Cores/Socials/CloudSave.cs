@@ -26,18 +26,18 @@ namespace Cores.Socials
 		/// </summary>
 		public UniverseCloudSave GetUniverseCloudSave(int _universe)
 		{
-			foreach (UniverseCloudSave us in universes)
+			foreach (UniverseCloudSave universeCloudSave in universes)
 			{
-				if (us.ID == _universe)
+				if (universeCloudSave.ID == _universe)
 				{
-					return us;
+					return universeCloudSave;
 				}
 			}
 
-			UniverseCloudSave usdata = new UniverseCloudSave(_universe);
-			universes.Add(usdata);
+			UniverseCloudSave newUniverseCloudSave = new UniverseCloudSave(_universe);
+			universes.Add(newUniverseCloudSave);
 
-			return usdata;
+			return newUniverseCloudSave;
 		}
 
 		public CloudSave()
@@ -85,12 +85,12 @@ namespace Cores.Socials
 				Saves.Manager.SaveUniverse.SetLastUniversePlayed(LastUniversePlayed.Value);
 				foreach (Universes.Data u in UniverseList.Instance.List)
 				{
-					Saves.Universe.UniverseSave us = Saves.Manager.SaveUniverse.GetUniverseSave(u.ID);
-					UniverseCloudSave us2 = GetUniverseCloudSave(u.ID);
+					Saves.Universe.UniverseSave universeSave = Saves.Manager.SaveUniverse.GetUniverseSave(u.ID);
+					UniverseCloudSave universeCloudSave = GetUniverseCloudSave(u.ID);
 
-					us.SetUnlocked(us2.Unlocked.Value);
-					us.SetBestScore(us2.BestScore.Value);
-					us.SetFoodAte(us2.FoodAte.Value);
+					universeSave.SetUnlocked(universeCloudSave.Unlocked.Value);
+					universeSave.SetBestScore(universeCloudSave.BestScore.Value);
+					universeSave.SetFoodAte(universeCloudSave.FoodAte.Value);
 				}
 
 				// Display to player
@@ -116,12 +116,12 @@ namespace Cores.Socials
 			// Universes
 			LastUniversePlayed.Value = Saves.Manager.SaveUniverse.LastUniversePlayed;
 
-			foreach (Saves.Universe.UniverseSave us in Saves.Manager.SaveUniverse.Universes)
+			foreach (Saves.Universe.UniverseSave universeSave in Saves.Manager.SaveUniverse.Universes)
 			{
-				UniverseCloudSave us2 = GetUniverseCloudSave(us.ID);
-				us2.Unlocked.Value = us.Unlocked;
-				us2.BestScore.Value = us.BestScore;
-				us2.FoodAte.Value = us.FoodAte;
+				UniverseCloudSave universeCloudSave = GetUniverseCloudSave(universeSave.ID);
+				universeCloudSave.Unlocked.Value = universeSave.Unlocked;
+				universeCloudSave.BestScore.Value = universeSave.BestScore;
+				universeCloudSave.FoodAte.Value = universeSave.FoodAte;
 			}
 
 			Cloud.Storage.Save();

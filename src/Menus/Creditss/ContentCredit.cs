@@ -19,16 +19,16 @@ namespace Menus.Creditss
 
 		/// <summary>
 		/// Height blends by parent aspect: the taller the parent relative to its width, the nearer
-		/// widthMin, then scaled by 0.95.
+		/// heightMin, then scaled by 0.95.
 		/// </summary>
 		public void LateUpdate()
 		{
-			float widthMin = rectTransformParent.rect.height - rectTransformParent.rect.width * .33f;
-			float widthMax = rectTransformParent.rect.height * .66f;
+			float heightMin = rectTransformParent.rect.height - rectTransformParent.rect.width * .33f;
+			float heightMax = rectTransformParent.rect.height * .66f;
 			float normalized = rectTransformParent.rect.height / rectTransformParent.rect.width;
 			normalized /= 2f;
 
-			rectTransform.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top, 0f, Mathf.Lerp(widthMax, widthMin, normalized) * .95f);
+			rectTransform.SetInsetAndSizeFromParentEdge(RectTransform.Edge.Top, 0f, Mathf.Lerp(heightMax, heightMin, normalized) * .95f);
 
 			// In landscape the content becomes a centred square of the parent's height; in
 			// portrait it takes the full width.

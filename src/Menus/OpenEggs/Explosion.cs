@@ -15,9 +15,9 @@ namespace Menus.OpenEggs
 		{
 			giftEgg.AddPieces(_gameObjects);
 
-			foreach (GameObject gameObject in _gameObjects)
+			foreach (GameObject piece in _gameObjects)
 			{
-				Rigidbody rigidbody = gameObject.GetComponent<Rigidbody>();
+				Rigidbody rigidbody = piece.GetComponent<Rigidbody>();
 				if (rigidbody)
 				{
 					rigidbody.AddExplosionForce(Random.Range(2f, 4f), giftEgg.ExplosionCenter, 20f, 0f, ForceMode.VelocityChange);

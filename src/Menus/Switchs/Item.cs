@@ -143,15 +143,15 @@ namespace Menus.Switchs
 		/// </summary>
 		public void Select()
 		{
-			GameObject gameObject = Instantiate(this.gameObject);
-			selectedClone = gameObject.GetComponent<Item>();
+			GameObject cloneGameObject = Instantiate(gameObject);
+			selectedClone = cloneGameObject.GetComponent<Item>();
 			selectedClone.InitializeUniverse(data);
-			gameObject.transform.SetParent(scrollView.SelectItemGameObject.transform);
-			RectTransform rectTransform = gameObject.GetComponent<RectTransform>();
-			rectTransform.localScale = Vector3.one * scrollView.ItemScale;
-			rectTransform.anchorMin = Vector2.one * .5f;
-			rectTransform.anchorMax = Vector2.one * .5f;
-			rectTransform.anchoredPosition = new Vector2(0f, 50f);
+			cloneGameObject.transform.SetParent(scrollView.SelectItemGameObject.transform);
+			RectTransform cloneRectTransform = cloneGameObject.GetComponent<RectTransform>();
+			cloneRectTransform.localScale = Vector3.one * scrollView.ItemScale;
+			cloneRectTransform.anchorMin = Vector2.one * .5f;
+			cloneRectTransform.anchorMax = Vector2.one * .5f;
+			cloneRectTransform.anchoredPosition = new Vector2(0f, 50f);
 			
 			selectedClone.animator.SetBool("Selected", true);
 

@@ -302,14 +302,14 @@ namespace Menus.Switchs
 		public void SelectItem(Item _item)
 		{
 			int currentIndex = GetItemIndex(itemSelected);
-			int newItem = GetItemIndex(_item);
+			int newIndex = GetItemIndex(_item);
 
 			scrollType = ScrollTypes.GoToItem;
 
 			autoScroolCurrentSpeed = 0f;
 			// Duration grows with the jump distance as a share of the list; e.g. 2 of 8 items
 			// gives 0.05 + 0.2 × 0.25 = 0.1 s. An unknown current item counts as index -1.
-			autoScroolDuration = Mathf.Lerp(autoScroolDurationMin, autoScroolDurationMax, (float)Mathf.Abs(currentIndex - newItem) / items.Count);
+			autoScroolDuration = Mathf.Lerp(autoScroolDurationMin, autoScroolDurationMax, (float)Mathf.Abs(currentIndex - newIndex) / items.Count);
 
 			goToItem = _item;
 		}

@@ -33,9 +33,9 @@ namespace Planets.Environments
             float _t = UnityEngine.Time.time * 10 * stroboscopeSpeed + randomTime;
             // The sum of three waves ranges about ±1.1, clamped to ±0.5 and shifted, so the signal
             // stays in [0, 1] and spends time saturated at the ends, giving hard flashes.
-            float _signature = .5f + Mathf.Max(Mathf.Min(((0.375f * Mathf.Sin(_t)) + (0.5f * Mathf.Sin(_t * 3f)) + (0.25f * Mathf.Cos(_t * 5f))), 0.5f), -0.5f);
+            float _signal = .5f + Mathf.Max(Mathf.Min(((0.375f * Mathf.Sin(_t)) + (0.5f * Mathf.Sin(_t * 3f)) + (0.25f * Mathf.Cos(_t * 5f))), 0.5f), -0.5f);
             // x is the dim and y the bright intensity; the default Vector2.up means 0 to 1.
-            light.intensity = Mathf.Lerp(stroboscopeLightIntensityRange.x, stroboscopeLightIntensityRange.y, _signature);
+            light.intensity = Mathf.Lerp(stroboscopeLightIntensityRange.x, stroboscopeLightIntensityRange.y, _signal);
         }
         #endregion Event Methods
     }

@@ -46,13 +46,13 @@ namespace Planets.Props
         {
             foreach(var go in _gameObjects)
             {
-                var rigidBody = go.GetComponent<Rigidbody>();
+                var fragmentRigidbody = go.GetComponent<Rigidbody>();
                 var script = go.GetComponent<DestructiveBuildingExplosion>();
 
-                if (rigidBody)
+                if (fragmentRigidbody)
                 {
-                    rigidBody.constraints = RigidbodyConstraints.None;
-                    rigidBody.AddExplosionForce(Random.Range(6.0f, 8.0f), transform.position.normalized * explosionRadius, 20, 0, ForceMode.VelocityChange);
+                    fragmentRigidbody.constraints = RigidbodyConstraints.None;
+                    fragmentRigidbody.AddExplosionForce(Random.Range(6.0f, 8.0f), transform.position.normalized * explosionRadius, 20, 0, ForceMode.VelocityChange);
                 }
 
                 if (script)

@@ -76,12 +76,12 @@ namespace Players.Skins
         {
             int pointId = 0;
 
-            var currentGo = transformBuffer;
+            var currentTransform = transformBuffer;
             var currentPos = transformBuffer.position;
             var lastPos = currentPos;
 
             instantiateHeadTransform.position = currentPos;
-            currentGo = instantiateHeadTransform;
+            currentTransform = instantiateHeadTransform;
             pointId++;
 
             var indexs = new List<float>();
@@ -112,12 +112,12 @@ namespace Players.Skins
                 lastPos.x += currentPos.x - pos.x;
                 lastPos.y += currentPos.y - pos.y;
                 lastPos.z += currentPos.z - pos.z;
-                currentGo.LookAt(lastPos, currentPos);
+                currentTransform.LookAt(lastPos, currentPos);
                 // Blends only the head toward the root rotation; 0 keeps the path-facing look and
                 // 1 copies the root.
                 if (i == 0 && headRotationCorrection != 0)
-                    currentGo.rotation = Quaternion.Lerp(currentGo.rotation, transformBuffer.rotation, headRotationCorrection);
-                currentGo = currentPartTrans;
+                    currentTransform.rotation = Quaternion.Lerp(currentTransform.rotation, transformBuffer.rotation, headRotationCorrection);
+                currentTransform = currentPartTrans;
                 lastPos = currentPos;
                 currentPos = pos;
 
@@ -127,7 +127,7 @@ namespace Players.Skins
             var lastTransform = instantiateTailTransform;
             lastTransform.position = OptimizedNormalize(pts[pointId - 1]) * universPlanetRadius;
             var dirLastTarget = lastPos - lastTransform.position;
-            currentGo.LookAt(currentPos + dirLastTarget, currentPos);
+            currentTransform.LookAt(currentPos + dirLastTarget, currentPos);
 
 
             // The extra point past the tail gives the tail a heading.

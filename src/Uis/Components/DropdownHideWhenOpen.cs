@@ -61,14 +61,14 @@ namespace Uis.Components
 
                 while( _canvasGroup.alpha != _alphaEnd )
                 {
-                    float s = _canvasGroup.alpha + Time.deltaTime * _speed * direction;
+                    float alpha = _canvasGroup.alpha + Time.deltaTime * _speed * direction;
 
                     // Clamp to the target so the exact != test ends the loop instead of
                     // overshooting forever.
-                    if( direction == 1 && s > _alphaEnd || direction == -1 && s < _alphaEnd )
-                        s = _alphaEnd;
+                    if( direction == 1 && alpha > _alphaEnd || direction == -1 && alpha < _alphaEnd )
+                        alpha = _alphaEnd;
 
-                    _canvasGroup.alpha = s;
+                    _canvasGroup.alpha = alpha;
                     yield return Coroutine.WaitForOneFrame;
                 }
             }

@@ -54,13 +54,13 @@ namespace Utils.Behaviours {
                             i--;
                             // Food near a revealed object is eaten so it does not overlap the
                             // tutorial object.
-                            Collider[] hosts = Physics.OverlapSphere(
+                            Collider[] colliders = Physics.OverlapSphere(
                                     g.transform.position,
                                     foodCollisionRadius,
                                     Consts.Layers.FoodTrigger.Mask
                             );
-                            foreach (Collider host in hosts) {
-                                Food food = host.GetComponent<Food>();
+                            foreach (Collider collider in colliders) {
+                                Food food = collider.GetComponent<Food>();
                                 if (food)
                                     food.Eated();
                             }

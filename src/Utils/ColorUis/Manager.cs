@@ -19,12 +19,12 @@ namespace Utils.ColorUis
 		{
 			base.Awake();
 
-			DefaultColorUi dCui = DefaultColorUi.instance;
-			if (dCui != null)
+			DefaultColorUi defaultColorUi = DefaultColorUi.instance;
+			if (defaultColorUi != null)
 			{
 				// When DefaultColorUi is present its colours replace the list; otherwise the list
 				// is empty and GetColor returns white.
-				colors = dCui.Colors;
+				colors = defaultColorUi.Colors;
 			}
 		}
 

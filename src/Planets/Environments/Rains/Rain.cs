@@ -21,14 +21,14 @@ namespace Planets.Environments.Rains
         /// <summary> <see unitydoc="MonoBehaviour-Awake"/> gets the <see cref="ParticleSystem"/>. </summary>
         public void Awake() { particleSystem = GetComponent<ParticleSystem>(); }
         /// <summary> <see unitydoc="MonoBehaviour-OnParticleCollision"/> instantiates <see cref="splash"/> at each <see cref="ParticleCollisionEvent.intersection"/>. </summary>
-        public void OnParticleCollision(GameObject gameObject)
+        public void OnParticleCollision(GameObject other)
         {
             // Guards against a missing ParticleSystem on this object.
             if (particleSystem != null)
             {
                 // GetCollisionEvents clears and refills the reused list, avoiding a new allocation
                 // per collision.
-                particleSystem.GetCollisionEvents(gameObject, particleCollisionEvents);
+                particleSystem.GetCollisionEvents(other, particleCollisionEvents);
                 foreach (ParticleCollisionEvent ev in particleCollisionEvents)
                 {
                     // Rotation turns forward toward the hit point taken as a direction from the
