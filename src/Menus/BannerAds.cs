@@ -103,7 +103,7 @@ namespace Menus
             }
             else
             {
-                _anchoredPosition.y = mopubHeight + 0;
+                _anchoredPosition.y = mopubHeight;
             }
 
             

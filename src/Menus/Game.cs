@@ -165,15 +165,15 @@ namespace Menus
             // picks a random line. Other types keep the text given by the caller.
             if (_commentType == Utils.Behaviours.Comment.CommentTypes.Highscore)
             {
-                _text = instanceTyped.commentHighscore.GetInLanguage(global::Cores.Saves.Manager.SaveSetting.Language);
+                _text = instanceTyped.commentHighscore.GetInLanguage(Cores.Saves.Manager.SaveSetting.Language);
             }
             else if (_commentType == Utils.Behaviours.Comment.CommentTypes.SpeedUp)
             {
-                _text = instanceTyped.commentSpeedUp.GetInLanguage(global::Cores.Saves.Manager.SaveSetting.Language);
+                _text = instanceTyped.commentSpeedUp.GetInLanguage(Cores.Saves.Manager.SaveSetting.Language);
             }
             else if (_commentType == Utils.Behaviours.Comment.CommentTypes.Egg)
             {
-                _text = instanceTyped.commentEggs.RandomItem().GetInLanguage(global::Cores.Saves.Manager.SaveSetting.Language);
+                _text = instanceTyped.commentEggs.RandomItem().GetInLanguage(Cores.Saves.Manager.SaveSetting.Language);
             }
 
             // Uses the first inactive comment slot. If every slot is busy, the comment is dropped

@@ -54,9 +54,6 @@ namespace Menus
             // the hint shows at 2s. Later it appears 5s after each touch.
             lastTouch = Time.time - touchTimeBuffer + touchTimeBufferFirst;
 
-            // This count is not used later in the method.
-            int numberOfUniverse = Core.Instance.UniverseList.ListUnlocked.Count;
-
             unlockPointsText.text = Players.Player.Instance.EggEatedCoin.ToString();
 
             unlockPoints.SetActive(true);

@@ -75,7 +75,7 @@ namespace Menus
         public void Start()
         {
             // Create List instance
-            var itemList = new System.Collections.Generic.List<Item>();
+            var itemList = new List<Item>();
 
             // Go trought each universe
             foreach (var data in core.UniverseList.List)

@@ -69,7 +69,7 @@ namespace Menus
 
                 // Audio
                 if (SaveSetting.SoundEnabled)
-                    instanceTyped.audioAddCoin.PlayDelayed(0.25f);
+                    audioAddCoin.PlayDelayed(0.25f);
             }
             else
             {

@@ -260,7 +260,7 @@ namespace Players
 
         public void Draw(Color _Color, float _scale)
         {
-            foreach (Point point in this.points)
+            foreach (Point point in points)
             {
                 SmartUnity.Debugs.Draw.Point(point.position, _Color, _scale);
             }

@@ -288,7 +288,7 @@ namespace Players
                     if (controlHold > game.ControlHoldMinToStartPlay)
                     {
                         startPlay = true;
-                        startPlayAt = Cores.Games.Time.Current;
+                        startPlayAt = Time.Current;
                     }
                 }
 

@@ -55,7 +55,7 @@ namespace Universes
             LoadResource();
 
             // Works on a runtime copy so unlock state changes do not touch the loaded asset.
-            _instance = (UniverseList)ScriptableObject.Instantiate(_instance);
+            _instance = ScriptableObject.Instantiate(_instance);
         }
 
         public void Initialize(Data.Force _forceUniverse = Data.Force.Default)

@@ -22,9 +22,7 @@ namespace Cores.Settings
 
 			// The current build version is always stored afterward, which stops the migration from
 			// running again.
-			string version = Application.version.ToString();
-
-			Manager.SaveSetting.SetVersion(version);
+			Manager.SaveSetting.SetVersion(Application.version);
 			Manager.SaveSetting.Save();
 		}
 	}

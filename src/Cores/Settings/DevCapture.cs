@@ -145,7 +145,7 @@ namespace Cores.Settings
 		/// <summary>
 		/// Sphere capture is on for any color except Default.
 		/// </summary>
-		public static bool SphereCapture { get { return sphereColorType != DevCapture.CaptureColorTypes.Default; } }
+		public static bool SphereCapture { get { return sphereColorType != CaptureColorTypes.Default; } }
 		public static void SetSphereType(int _value) { sphereColorType = (CaptureColorTypes)_value; }
 		public static Color SphereColor()
 		{

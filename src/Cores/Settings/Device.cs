@@ -48,8 +48,7 @@ namespace Cores.Settings
 		{
 			float screenWidth = Screen.width / dpi;
 			float screenHeight = Screen.height / dpi;
-			float diagonalInches = Mathf.Sqrt(Mathf.Pow(screenWidth, 2) + Mathf.Pow(screenHeight, 2));
-			return diagonalInches;
+			return Mathf.Sqrt(Mathf.Pow(screenWidth, 2) + Mathf.Pow(screenHeight, 2));
 		}
 	}
 }

@@ -106,7 +106,7 @@ namespace Foods.Specials
 
             // Turns with chance forceRotationRandom, or when the target spot is blocked. Otherwise
             // it moves one arc step along its right axis.
-            if ((Random.value > forceRotationRandom ? 0 : 1) != 0 || Physics.CheckSphere(goPosition, radiusMove, Layers.CollisionTrigger.Mask | Layers.FoodTrigger.Mask))
+            if (Random.value <= forceRotationRandom || Physics.CheckSphere(goPosition, radiusMove, Layers.CollisionTrigger.Mask | Layers.FoodTrigger.Mask))
             {
                 timeRotation = timeRotationRange.Random();
                 state = States.Turn;

@@ -152,7 +152,7 @@ namespace Menus.OpenEggs
 
 		public void AddPieces(GameObject[] _gameObjects)
 		{
-			this.pieces.AddRange(_gameObjects);
+			pieces.AddRange(_gameObjects);
 		}
 
 		public void ButtonContinue()

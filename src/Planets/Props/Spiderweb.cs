@@ -93,10 +93,10 @@ namespace Planets.Props
                 lastUpdate = Cores.Games.Time.CurrentPlay;
                 // Random start index so the same web is not always the first candidate; with 5
                 // webs and offset 3 the order is 3, 4, 0, 1, 2.
-                float offset = Random.Range(0, spiderwebs.Count);
+                int offset = Random.Range(0, spiderwebs.Count);
                 for (int i = 0; i < spiderwebs.Count; i++)
                 {
-                    Spiderweb spiderweb = spiderwebs[(i + (int)offset) % spiderwebs.Count];
+                    Spiderweb spiderweb = spiderwebs[(i + offset) % spiderwebs.Count];
                     Transform spiderwebTransform = spiderweb.transform;
                     // The camera angle range is the candidate's own camAngle. The box test keeps a
                     // web from closing on anything already on the collision or food trigger layers.

@@ -11,7 +11,7 @@ namespace Players.PlayerComponents
         public new void Awake()
         {
             base.Awake();
-            animator = this.GetComponent<Animator>();
+            animator = GetComponent<Animator>();
         }
 
         public override void Idle()

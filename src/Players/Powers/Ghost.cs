@@ -12,7 +12,7 @@ namespace Players.Powers
     {
         
         
-        [HeaderAttribute("Ghost")]
+        [Header("Ghost")]
         
         [SerializeField] private float fadeDuration = 0.5f;
         [SerializeField] private Vector2 intensityImageEffect = new Vector2(0.1f, 0.5f);

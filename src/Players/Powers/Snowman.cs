@@ -14,7 +14,7 @@ namespace Players.Powers
     public class Snowman : Power
     {
         [SerializeField] private int removePartFactor = 2;
-        [HeaderAttribute("Snowman")]
+        [Header("Snowman")]
         [SerializeField] private GameObject snowmanProps;
 
         private Player player;
@@ -23,7 +23,7 @@ namespace Players.Powers
         public void Start()
         {
             player = Player.Instance;
-            skinSegment = this.GetComponent<SkinSegment>();
+            skinSegment = GetComponent<SkinSegment>();
             powerPercent = 0;
             powerStarted = true;
             powerEnded = true;

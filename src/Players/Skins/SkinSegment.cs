@@ -31,7 +31,7 @@ namespace Players.Skins
         {
             base.Start();
 
-            transformBuffer = this.transform;
+            transformBuffer = transform;
             universPlanetRadius = universe.PlanetRadius;
 
             // Children are gathered first and destroyed afterwards, so the loop does not walk a
@@ -175,7 +175,6 @@ namespace Players.Skins
                 while (instantiateBodies.Count > player.Size)
                 {
                     Destroy(instantiateBodies[instantiateBodies.Count - 1]);
-                    Destroy(instantiateBodyTransforms[instantiateBodyTransforms.Count - 1].gameObject);
                     instantiateBodies.RemoveAt(instantiateBodies.Count - 1);
                     instantiateBodyTransforms.RemoveAt(instantiateBodyTransforms.Count - 1);
                 }

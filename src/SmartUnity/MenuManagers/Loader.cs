@@ -91,7 +91,7 @@ namespace SmartUnity.MenuManagers
             }
             // Once the scene is loaded, the menu's Awake has registered it; if it is still loading
             // elsewhere, this may be null and nothing is attached.
-            MenuNotTyped menu = (MenuNotTyped)MenuManager.GetLoadedMenu<T>();
+            MenuNotTyped menu = MenuManager.GetLoadedMenu<T>();
             
             if (menu != null)
             {

@@ -35,7 +35,7 @@ namespace SmartUnity.MenuManagers
         
         public void Start()
         {
-            MenuNotTyped menu = (MenuNotTyped)MenuManager.GetLoadedMenu<T>();
+            MenuNotTyped menu = MenuManager.GetLoadedMenu<T>();
 
             if (menu != null)
             {

@@ -50,7 +50,7 @@ namespace Utils.Behaviours {
                             Mathf.Lerp(
                                     heightPercentMin,
                                     heightPercentMax,
-                                    (bufferWidth * 1f - switchWidthMin) / (switchWidthMax - switchWidthMin)
+                                    (bufferWidth - switchWidthMin) / (switchWidthMax - switchWidthMin)
                             )
                     );
                 }

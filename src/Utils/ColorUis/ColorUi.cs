@@ -79,8 +79,7 @@ namespace Utils.ColorUis
 
 			foreach (TMP_Text t in textTMPs)
 			{
-				Graphic g = t as Graphic;
-				g.color = g.color.WithColor(c);
+				t.color = t.color.WithColor(c);
 			}
 		}
 

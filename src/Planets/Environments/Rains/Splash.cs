@@ -18,7 +18,7 @@ namespace Planets.Environments.Rains
         {
             // IsAlive with no arguments also checks children, so the splash lives until every
             // sub-emitter is done.
-            if (!particleSystem.IsAlive()) { Destroy(gameObject); };
+            if (!particleSystem.IsAlive()) { Destroy(gameObject); }
         }
         #endregion Event Methods
     }

@@ -111,7 +111,7 @@ namespace Players.Powers.Others
                 // every size.
                 transform.RotateAround(Vector3.zero, rotationAxis, speed * universe.PlanetRadius * Time.DeltaPlay * 10);
 
-                var colliders = Physics.OverlapSphere(this.transform.position, colliderRadius, Layers.CollisionTrigger.Mask | Layers.FoodTrigger.Mask);
+                var colliders = Physics.OverlapSphere(transform.position, colliderRadius, Layers.CollisionTrigger.Mask | Layers.FoodTrigger.Mask);
 
                 // Every collider found this frame is still processed after the explosion, so one
                 // hit can wreck several buildings and eat several foods together.
