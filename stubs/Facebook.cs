@@ -1,4 +1,4 @@
-// Stand-in for the Facebook SDK (Facebook.Unity, Facebook.MiniJSON): Init completes at once and calls are
+// Stand-in for the Facebook SDK (Facebook.Unity): Init completes at once and calls are
 // recorded in FB.Calls (and logged), nothing is sent.
 using System.Collections.Generic;
 
@@ -29,12 +29,5 @@ namespace Facebook.Unity
             Calls.Add(_call);
             UnityEngine.Debug.Log("Facebook stand-in: " + _call);
         }
-    }
-}
-
-namespace Facebook.MiniJSON
-{
-    public static class Json
-    {
     }
 }

@@ -1,8 +1,8 @@
-// Stand-in for the MoPub ads SDK (namespaces MoPubBase and MoPubInternal.ThirdParty.MiniJSON, global MoPubAndroid
-// and MoPubManager): ads load and show and raise the SDK's events on a later frame, like the native SDK; a shown
-// rewarded video stays open until the host or a test closes it with MoPubManager.StandInCloseRewardedVideo, and
-// only a watched one reports its reward. The consent answer comes from MoPubManager.StandInAnswerConsent; banner
-// requests find no ad while MoPubManager.StandInBannerNoFill counts down.
+// Stand-in for the MoPub ads SDK (namespace MoPubBase, global MoPubAndroid and MoPubManager): ads load and show
+// and raise the SDK's events on a later frame, like the native SDK; a shown rewarded video stays open until the
+// host or a test closes it with MoPubManager.StandInCloseRewardedVideo, and only a watched one reports its reward.
+// The consent answer comes from MoPubManager.StandInAnswerConsent; banner requests find no ad while
+// MoPubManager.StandInBannerNoFill counts down.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -39,13 +39,6 @@ namespace MoPubBase
             Denied,
             Consented
         }
-    }
-}
-
-namespace MoPubInternal.ThirdParty.MiniJSON
-{
-    public static class Json
-    {
     }
 }
 

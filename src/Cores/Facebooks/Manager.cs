@@ -1,7 +1,6 @@
 using Facebook.Unity;
 using UnityEngine;
 using SmartUnity;
-using Facebook.MiniJSON;
 using Cores.Analytics;
 
 namespace Cores.Facebooks {

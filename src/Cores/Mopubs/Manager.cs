@@ -1,8 +1,6 @@
 using System;
 using Cores.Analytics;
 using Cores.Saves;
-using MoPubBase;
-using MoPubInternal.ThirdParty.MiniJSON;
 using SmartUnity;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-using SmartUnity.MenuManagers;
 
 namespace SmartUnity.MenuManagers
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using SmartUnity.MenuManagers;
 using UnityEngine;
 
 namespace SmartUnity.MenuManagers

@@ -1,5 +1,4 @@
 using System;
-using SmartUnity.MenuManagers;
 using UnityEngine;
 
 namespace SmartUnity.MenuManagers
