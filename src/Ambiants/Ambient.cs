@@ -1,6 +1,7 @@
 namespace Ambiants
 {
     using Cores;
+    using Cores.Datas;
     using Cores.Saves;
     using System.Collections.Generic;
     using SmartUnity;
@@ -68,10 +69,10 @@ namespace Ambiants
             if (!instance) return;
 
             // Music comes in nearly at once (0.1 s) while ambience fades out over 1 s.
-            instance.musicClip.FadeVolumeInPercent(0f, 1f, 0.1f);
+            instance.musicClip.FadeVolumeInPercent(0f, Sound.GameVolumeMusic, Sound.GameStartFadeMusic);
             foreach (Clip _clip in instance.ambiantClips)
             {
-                _clip.FadeVolumeInPercent(1f, 0f, 1f);
+                _clip.FadeVolumeInPercent(1f, Sound.GameVolumeAmbiant, Sound.GameStartFadeAmbiant);
             }
         }
         /// <summary> <see cref="static"/> fade out the music and fade in the ambient clips. </summary>
@@ -79,10 +80,10 @@ namespace Ambiants
         {
             if (!instance) return;
 
-            instance.musicClip.FadeVolumeInPercent(1f, 0f, 1f);
+            instance.musicClip.FadeVolumeInPercent(1f, Sound.DeathVolumeMusic, Sound.GameDeathFadeMusic);
             foreach (Clip _clip in instance.ambiantClips)
             {
-                _clip.FadeVolumeInPercent(0f, 1f, 3f);
+                _clip.FadeVolumeInPercent(0f, Sound.DeathVolumeAmbiant, Sound.GameDeathFadeAmbiant);
             }
         }
         /// <summary> <see cref="static"/> lower the music and bring the ambient clips to half. </summary>
@@ -92,10 +93,10 @@ namespace Ambiants
 
             // Music drops to 10% and ambience rises to half during pause; GameResume assumes these
             // exact levels as its start values.
-            instance.musicClip.FadeVolumeInPercent(1f, 0.1f, 1f);
+            instance.musicClip.FadeVolumeInPercent(1f, Sound.PauseVolumeMusic, Sound.GamePauseFadeMusic);
             foreach (Clip _clip in instance.ambiantClips)
             {
-                _clip.FadeVolumeInPercent(0f, 0.5f, 1f);
+                _clip.FadeVolumeInPercent(0f, Sound.PauseVolumeAmbiant, Sound.GamePauseFadeAmbiant);
             }
         }
         /// <summary> <see cref="static"/> restore the music and fade out the ambient clips. </summary>
@@ -104,10 +105,10 @@ namespace Ambiants
             if (!instance) return;
 
             // Starts from the pause levels: music 0.1 to 1 and ambience 0.5 to 0 over 3 s.
-            instance.musicClip.FadeVolumeInPercent(0.1f, 1f, 3f);
+            instance.musicClip.FadeVolumeInPercent(Sound.PauseVolumeMusic, Sound.GameVolumeMusic, Sound.GameResumeFadeMusic);
             foreach (Clip _clip in instance.ambiantClips)
             {
-                _clip.FadeVolumeInPercent(0.5f, 0f, 3f);
+                _clip.FadeVolumeInPercent(Sound.PauseVolumeAmbiant, Sound.GameVolumeAmbiant, Sound.GameResumeFadeAmbiant);
             }
         }
         /// <summary> <see cref="static"/> fade out the ambient clips over <paramref name="_duration"/>. </summary>
