@@ -221,7 +221,7 @@ namespace Foods
                     }
                 }
 
-                // Even a successful spawn ends with tryMax at or below zero, so numberOfTry grows
+                // A spawn on the last try also ends with tryMax at zero, so numberOfTry grows
                 // here too. It is then reset to zero on the next success.
                 if (tryMax <= 0)
                 {

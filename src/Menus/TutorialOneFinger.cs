@@ -18,8 +18,7 @@ namespace Menus
         // Controls
         private float controlHoldCurrent;
         /// <summary>
-        /// Seconds of continuous input required; this value is assigned but not read in the Update
-        /// shown here.
+        /// Seconds of continuous input required; this menu never reads it.
         /// </summary>
         [SerializeField] private float controlHold = 0.1f;
         private float hideTutoAfter = 0.25f;

@@ -21,11 +21,11 @@ namespace Cores.Analytics
         // VARIABLES
         // ====================================
         private static bool firebaseReady = false;
+        private static FirebaseApp firebaseApp;
         /// <summary>
         /// Events logged before the dependency check finishes are queued on this event and replayed
         /// once it succeeds.
         /// </summary>
-        private static FirebaseApp firebaseApp;
         private static event Action WhenFirebaseReady;
         /// <summary>
         /// Held while the ready flag is read or set, so no event is queued after the replay.

@@ -15,9 +15,6 @@ namespace Planets.Props
     /// </summary>
     public class FallingBox : MonoBehaviour
     {
-        /// <summary>
-        /// Static state is shared by all boxes, and every Awake resets the active count to zero.
-        /// </summary>
         Game game;
 
         bool activated = false;
@@ -41,6 +38,7 @@ namespace Planets.Props
 
         [SerializeField] AnimationCurve activationCurve;
 
+        // Static state is shared by all boxes, and every Awake resets the active count to zero.
         static List<FallingBox> fallingBoxes = new List<FallingBox>();
         static int boxActivated = 0;
         static float lastUpdate = 0;

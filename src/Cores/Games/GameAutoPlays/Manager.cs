@@ -29,7 +29,7 @@ namespace Cores.Games.GameAutoPlays {
 
         /// <summary>
         /// Play and Pause are sent only on a change, not every frame. Auto pause also stops objects
-        /// here, although Time ignores it.
+        /// here.
         /// </summary>
         public void Update() {
 
